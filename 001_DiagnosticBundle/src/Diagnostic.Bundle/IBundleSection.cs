@@ -1,0 +1,9 @@
+namespace Diagnostic.Bundle
+{
+    public interface IBundleSection
+    {
+        string Name { get; }
+
+        void Collect(BundleContext context);
+    }
+}

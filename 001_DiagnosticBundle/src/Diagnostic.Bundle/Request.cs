@@ -1,0 +1,8 @@
+namespace Diagnostic.Bundle
+{
+    public enum EnvironmentMode
+    {
+        Full,
+        Quick,
+    }
+}

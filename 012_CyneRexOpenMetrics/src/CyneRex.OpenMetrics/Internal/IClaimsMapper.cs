@@ -1,0 +1,6 @@
+using System.Security.Claims;
+
+internal interface IClaimsMapper
+{
+    UserInfo MapClaims(ClaimsPrincipal principal);
+}

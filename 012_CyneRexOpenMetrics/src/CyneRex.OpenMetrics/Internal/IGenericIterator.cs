@@ -1,0 +1,4 @@
+internal interface IGenericIterator<T> : IIterator, IReleasable
+{
+    new T GetCurrent();
+}

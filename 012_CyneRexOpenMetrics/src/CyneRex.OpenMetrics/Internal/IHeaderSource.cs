@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+internal interface IHeaderSource
+{
+    IReadOnlyDictionary<string, string> Get();
+}

@@ -1,0 +1,4 @@
+internal interface IIterable<T> : IIteratorSource
+{
+    IGenericIterator<T> GetEnumerator();
+}

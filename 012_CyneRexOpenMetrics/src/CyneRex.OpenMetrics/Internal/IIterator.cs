@@ -1,0 +1,8 @@
+internal interface IIterator
+{
+    bool Advance();
+
+    object GetCurrent();
+
+    void Reset();
+}

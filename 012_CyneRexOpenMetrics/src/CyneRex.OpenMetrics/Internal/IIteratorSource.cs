@@ -1,0 +1,4 @@
+internal interface IIteratorSource
+{
+    IIterator GetIterator();
+}

@@ -1,0 +1,6 @@
+using System;
+
+internal interface IPairSource
+{
+    ValueTuple<string, string> Get();
+}

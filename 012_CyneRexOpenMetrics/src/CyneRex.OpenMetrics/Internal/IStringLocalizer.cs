@@ -1,0 +1,4 @@
+internal interface IStringLocalizer
+{
+    string Localize(string text);
+}

@@ -1,0 +1,6 @@
+using System;
+
+internal interface ITimestampSource
+{
+    DateTimeOffset GetOffset();
+}

@@ -1,0 +1,6 @@
+using System;
+
+internal interface IUriResolver
+{
+    Uri Get(ResolveRequest request);
+}

@@ -1,0 +1,7 @@
+namespace OpenMetrics.Metrics
+{
+    public interface IMetricsStaticInfo
+    {
+        string UserId { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using CyneRex.AI.MCP.Project.Abstractions.DTOs.Abstractions;
+
+namespace CyneRex.AI.MCP.Project.Abstractions.DTOs;
+
+/// <summary>
+/// Per-item исходы пакетного (bulk) удаления переменных.
+/// </summary>
+public class RemoveVariablesResult : ResultBase
+{
+    public IList<BatchItemOutcome> Items { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace CyneRex.AI.Orchestrator.Models;
+
+public class CancelRequest
+{
+    public string SessionId { get; set; } = string.Empty;
+}
