@@ -80,7 +80,7 @@ public class OrchestratorRequestHandler(AIOrchestrator orchestrator, JsonSeriali
             var reply = await orchestrator.HandleAsync(
                 request.SessionId, request.UserMessage, request.ModelId, request.Token,
                 request.ServerEndpoint, request.McpEndpoints, loadMcpTools,
-                request.MaxTokens, request.Temperature, ct);
+                request.MaxTokens, request.Temperature, ct, request.SeedMessages);
 
             await WriteAsync(resp, 200, new OrchestratorResponse { Reply = reply, Success = true }, ct);
         }

@@ -34,7 +34,7 @@ internal class McpToolsLoader : IMcpToolsLoader
                 var transport = new SseClientTransport(new SseClientTransportOptions
                 {
                     Endpoint = new Uri(endpoint),
-                    UseStreamableHttp = true,
+                    TransportMode = HttpTransportMode.StreamableHttp,
                 });
 
                 using var connectCts = CancellationTokenSource.CreateLinkedTokenSource(ct);

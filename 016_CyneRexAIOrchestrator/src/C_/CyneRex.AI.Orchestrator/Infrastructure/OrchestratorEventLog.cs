@@ -153,9 +153,9 @@ public sealed class OrchestratorEventLog : IDisposable
         {
             var value = p.GetValue(record);
             if (value is null) continue;
-            if (p.Name == "timestamp" && value is DateTimeOffset ts) { timestamp = ts; continue; }
-            if (p.Name == "type" && value is string ty) { type = ty; continue; }
-            if (p.Name == "sessionId" && value is string sid) { sessionIdValue = sid; continue; }
+            if (string.Equals(p.Name, "timestamp", StringComparison.OrdinalIgnoreCase) && value is DateTimeOffset ts) { timestamp = ts; continue; }
+            if (string.Equals(p.Name, "type", StringComparison.OrdinalIgnoreCase) && value is string ty) { type = ty; continue; }
+            if (string.Equals(p.Name, "sessionId", StringComparison.OrdinalIgnoreCase) && value is string sid) { sessionIdValue = sid; continue; }
             rest.Add((p.Name, value));
         }
 
