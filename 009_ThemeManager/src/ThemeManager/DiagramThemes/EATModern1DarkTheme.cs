@@ -661,7 +661,7 @@ namespace ThemeManager.DiagramThemes
                 },
                 new SvgIconSettings
                 {
-                    TagForSearch = "action|DroidLSPosedNone",
+                    TagForSearch = "action|DroidLSPosed|None",
                     SvgIcon = Properties.Resources.Modern2AndroidSvg,
                     IconColor = Color.FromArgb(40, 180, 140)
                 }

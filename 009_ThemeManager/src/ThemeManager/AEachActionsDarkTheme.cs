@@ -1,0 +1,9 @@
+namespace ThemeManager
+{
+    /// <summary>
+    /// Тёмная тема диаграммы с оформлением каждого действия.
+    /// </summary>
+    public abstract class AEachActionsDarkTheme : AEachActionsTheme
+    {
+    }
+}
