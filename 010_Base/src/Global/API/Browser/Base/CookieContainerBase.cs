@@ -774,7 +774,7 @@ namespace Global.Browser
         {
             if (cookiesBytes == null) return null;
             var cookiesStr = Encoding.UTF8.GetString(cookiesBytes);
-            var lines = cookiesStr.Split(new string[] {Environment.NewLine}, StringSplitOptions.RemoveEmptyEntries);
+            var lines = cookiesStr.Split(new string[] {"\r\n", "\n"}, StringSplitOptions.RemoveEmptyEntries);
             var collection = new List<ICookieItem>();
             foreach (var line in lines)
             {
@@ -876,7 +876,7 @@ namespace Global.Browser
                                         if (hasSetMaxAge) continue;
                                         try
                                         {
-                                            expiry = DateTime.Parse(arg.Substring("Expires=".Length));
+                                            expiry = DateTime.Parse(arg.Substring("Expires=".Length), System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch (Exception e)
                                         {
