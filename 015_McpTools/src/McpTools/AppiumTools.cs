@@ -8,7 +8,7 @@ namespace CyneRex.AI.MCP.Android.McpTools;
 
 public class AppiumTools(IAndroidService androidService, ILogger<AppiumTools> logger) : BaseTools(androidService, logger)
 {
-    [McpServerTool, Description("Gets raw XML source of the current screen (Appium page source).")]
+    [McpServerTool(Name = nameof(GetRawSource)), Description("Gets raw XML source of the current screen (Appium page source).")]
     public Task<string> GetRawSource() => InvokeAsync(
         nameof(GetRawSource),
         () => _androidService.GetRawSourceAsync());
