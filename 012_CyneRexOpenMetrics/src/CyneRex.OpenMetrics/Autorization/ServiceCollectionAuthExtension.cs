@@ -25,7 +25,7 @@ namespace CyneRex.OpenMetrics.Autorization
         public static IServiceCollection AddOtlpAuth(this IServiceCollection services)
         {
             services.AddTransient<AuthHeaderHandler>();
-            services.AddHttpClient("AuthOtlpDelegatingHandler").AddHttpMessageHandler<AuthHeaderHandler>();
+            services.AddHttpClient("OtlpMetricExporter").AddHttpMessageHandler<AuthHeaderHandler>();
             return services;
         }
     }

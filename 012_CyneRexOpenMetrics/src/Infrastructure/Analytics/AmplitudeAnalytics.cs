@@ -20,7 +20,7 @@ internal sealed class SharedCounterStore
         }
 
         _analyticsPathSharedFile = Path.Combine(analyticsPath, "analytics.bin");
-        _analyticsPathMutexName = _analyticsPathSharedFile.Replace(@"\", string.Empty);
+        _analyticsPathMutexName = _analyticsPathSharedFile.Replace(@"\", string.Empty).Replace("/", string.Empty);
 
         ResetDailyCounter();
     }
