@@ -321,7 +321,7 @@ namespace CyneRex.TemplateManipulator.Schema.Validation
                         }
                     }
 
-                    List<string> unknownMacros = MacroCatalog.FindUnknownMacros(value!);
+                    IReadOnlyList<string> unknownMacros = MacroCatalog.FindUnknownMacros(value!);
                     for (int u = 0; u < unknownMacros.Count; u++)
                     {
                         errors.Add(new ValidationError(

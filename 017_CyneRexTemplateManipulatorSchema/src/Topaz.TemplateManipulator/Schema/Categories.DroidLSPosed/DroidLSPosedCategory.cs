@@ -9,7 +9,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories;
 public static class DroidLSPosedCategory
 {
     public static ActionCategory Build() => Category.Define(ActionAvailableTypeV4.DroidLSPosedUtils)
-        .Targets(CatalogTarget.Droid)
+        .Targets(CatalogTarget.RealPhone)
         .Title("LSPosed")
         .Summary("ZDroid-only: LSPosed module management (open, backup, restore, settings, info). RealPhone devices only — this whole category is absent on emulator devices, where LSPosed work is simply not available and must be reported as unavailable rather than approximated.")
         .Action<LSPosedActionTypeDroid>(LSPosedActionTypeDroid.OpenLSPosedApp, "Open LSPosed app. This is the LSPosed feature — use it, not DroidUtils|StartApp on 'org.lsposed.manager'.", BuildOpen)

@@ -1,0 +1,8 @@
+namespace CyneRex.AI.MCP.Project.Abstractions.Enums;
+
+/// <summary>
+/// Статус выполнения действия; значения задаёт ProjectMaker.
+/// </summary>
+public enum ExecuteActionStatus
+{
+}
