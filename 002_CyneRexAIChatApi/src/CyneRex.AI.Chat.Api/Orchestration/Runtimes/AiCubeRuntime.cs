@@ -72,10 +72,10 @@ public sealed class AiCubeRuntime : IAiCubeRuntime
         {
             sessionId = context.SessionId,
             userMessage = prompt,
-            model = context.Model,
+            modelId = context.Model,
             token = context.Token,
             serverEndpoint = context.ServerEndpoint,
-            mcpEndpointUrls = McpEndpointResolver.Resolve(_mcpEndpoints, OptionalRunnerMcpEndpoint?.ToString()),
+            mcpEndpoints = McpEndpointResolver.Resolve(_mcpEndpoints, OptionalRunnerMcpEndpoint?.ToString()),
             maxTokens = context.MaxTokens,
             temperature = context.Temperature,
             maxSteps = context.MaxSteps,

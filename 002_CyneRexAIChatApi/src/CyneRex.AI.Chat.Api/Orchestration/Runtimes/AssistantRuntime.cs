@@ -132,7 +132,7 @@ public sealed class AssistantRuntime : IAssistantRuntime
             modelId,
             token,
             serverEndpoint,
-            mcpEndpointUrls = McpEndpointResolver.Resolve(_mcpEndpoints, OptionalRunnerMcpEndpoint?.ToString()),
+            mcpEndpoints = McpEndpointResolver.Resolve(_mcpEndpoints, OptionalRunnerMcpEndpoint?.ToString()),
             seedMessages = seedMessages
         };
 }
