@@ -511,7 +511,7 @@ public class ZPConverter : MarshalByRefObject
             List<Instance> result = new List<Instance>();
             foreach (var item in parts)
             {
-                var instance = new Instance(str, address);
+                var instance = new Instance(item, address);
                 if (instance.ErrorDetected || transferError)
                 {
                     errorDetected = true;

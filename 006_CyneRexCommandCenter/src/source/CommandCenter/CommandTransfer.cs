@@ -471,13 +471,13 @@ namespace CyneRex.CommandCenter
         {
             var sb = new StringBuilder();
 
-            sb.AppendLine(address); //source id
-            sb.AppendLine(commandName); //name
-            sb.AppendLine("true"); //with params
+            sb.Append(address).Append("\r\n"); //source id
+            sb.Append(commandName).Append("\r\n"); //name
+            sb.Append("true").Append("\r\n"); //with params
 
             if (simplParameters != null || vectorParameter != null)
             {
-                sb.AppendLine("true"); //is xml
+                sb.Append("true").Append("\r\n"); //is xml
 
                 var documentt = new XmlDocument();
 
@@ -509,7 +509,7 @@ namespace CyneRex.CommandCenter
             }
             else
             {
-                sb.AppendLine("false"); //is xml
+                sb.Append("false").Append("\r\n"); //is xml
                 sb.Append(""); //data
             }
 
@@ -524,11 +524,11 @@ namespace CyneRex.CommandCenter
         {
             var sb = new StringBuilder();
 
-            sb.AppendLine(address); //source id
-            sb.AppendLine(commandName); //name
-            sb.AppendLine("true"); //with params
-            sb.AppendLine("false"); //not collection
-            sb.AppendLine(singlParameterName);
+            sb.Append(address).Append("\r\n"); //source id
+            sb.Append(commandName).Append("\r\n"); //name
+            sb.Append("true").Append("\r\n"); //with params
+            sb.Append("false").Append("\r\n"); //not collection
+            sb.Append(singlParameterName).Append("\r\n");
             sb.Append(singlParameter);
             return sb.ToString();
         }
@@ -553,14 +553,14 @@ namespace CyneRex.CommandCenter
             return message.Substring(i);
         }
 
-        public static string CreateMessage(string address, string commandName, string[] singlParameters)
+        public static string CreateMessage(string address, string commandName, params string[] singlParameters)
         {
             var sb = new StringBuilder();
 
-            sb.AppendLine(address); //source id
-            sb.AppendLine(commandName); //name
-            sb.AppendLine("true"); //with params
-            sb.AppendLine("false"); //not collection
+            sb.Append(address).Append("\r\n"); //source id
+            sb.Append(commandName).Append("\r\n"); //name
+            sb.Append("true").Append("\r\n"); //with params
+            sb.Append("false").Append("\r\n"); //not collection
 
             sb.Append(string.Join("\r\n", singlParameters));
 

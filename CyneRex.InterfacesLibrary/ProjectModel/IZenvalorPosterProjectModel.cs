@@ -1,0 +1,9 @@
+namespace CyneRex.InterfacesLibrary.ProjectModel
+{
+    /// <summary>
+    /// The running project, handed to user code beside the instance
+    /// </summary>
+    public interface IZenvalorPosterProjectModel
+    {
+    }
+}
