@@ -52,7 +52,7 @@ public class ActionMetadataTools
   /// Returns the actions catalog.
   /// </summary>
   /// <returns></returns>
-  [McpServerTool, Description("Returns the FULL catalog of available action TYPES (variants the engine can create), grouped by category. This is a static reference dump — it does NOT describe the actions placed in the current project; for that use GetProjectStructure (inventory) and GetActionDetails (parameters of one cube). The response is large; prefer FindActions(query, category) for targeted discovery and only call this when you genuinely need the full catalog.")]
+  [McpServerTool(Name = nameof(GetActionsCatalog)), Description("Returns the FULL catalog of available action TYPES (variants the engine can create), grouped by category. This is a static reference dump — it does NOT describe the actions placed in the current project; for that use GetProjectStructure (inventory) and GetActionDetails (parameters of one cube). The response is large; prefer FindActions(query, category) for targeted discovery and only call this when you genuinely need the full catalog.")]
   public McpToolResponse GetActionsCatalog()
   {
     return Invoke(nameof(GetActionsCatalog), () =>
@@ -65,7 +65,7 @@ public class ActionMetadataTools
   /// <summary>
   /// Search the action catalog by free-text query and/or category filter.
   /// </summary>
-  [McpServerTool, Description("Search the action catalog by free-text query and/or category filter. Use this BEFORE AddAction to discover actions efficiently — the response is much smaller than GetActionsCatalog. Each result is a single variant with its category, creationTag, optionTag, description and parameter names. Follow up with GetActionSchema to fetch full parameter details before calling AddAction. If the response sets truncated=true and totalMatches is high (e.g. >15), narrow the search by passing a more specific query and/or a category filter rather than raising maxResults.")]
+  [McpServerTool(Name = nameof(FindActions)), Description("Search the action catalog by free-text query and/or category filter. Use this BEFORE AddAction to discover actions efficiently — the response is much smaller than GetActionsCatalog. Each result is a single variant with its category, creationTag, optionTag, description and parameter names. Follow up with GetActionSchema to fetch full parameter details before calling AddAction. If the response sets truncated=true and totalMatches is high (e.g. >15), narrow the search by passing a more specific query and/or a category filter rather than raising maxResults.")]
   public McpToolResponse FindActions(
     [Description("Free-text query — matches against creationTag, optionTag, descriptions, and parameter names (case-insensitive; any term may match — variants matching more terms, and matching in higher-weight fields, rank higher). Empty for no text filter.")] string? query = null,
     [Description("Category tag (e.g. 'WebBrowser', 'Logic'). Empty for all categories.")] string? category = null,
@@ -110,7 +110,7 @@ public class ActionMetadataTools
   /// <summary>
   /// Fetch the full schema for one action variant.
   /// </summary>
-  [McpServerTool, Description("Get the full schema (parameters and result variables) for a single action variant identified by its creationTag and optionTag. Use this after FindActions to learn the exact parameter names, kinds, required-flags, possibleValues, and RequiredWhen rules before calling AddAction.")]
+  [McpServerTool(Name = nameof(GetActionSchema)), Description("Get the full schema (parameters and result variables) for a single action variant identified by its creationTag and optionTag. Use this after FindActions to learn the exact parameter names, kinds, required-flags, possibleValues, and RequiredWhen rules before calling AddAction.")]
   public McpToolResponse GetActionSchema(
     [Description("Creation tag of the action, e.g. 'action|WebBrowser|CMD_NAVIGATE'.")] string creationTag,
     [Description("Option tag (variant) within that action, e.g. 'CMD_NAVIGATE'.")] string optionTag)
@@ -213,7 +213,7 @@ public class ActionMetadataTools
   /// <param name="results">JSON string containing the action results. Null if not needed.</param>
   /// <param name="finder">Optional: Element-finder JSON string for HTML/Calabash actions. Top-level keys `FinderType` (selects the finder kind — DomFinder | XPathFinder | IntelliSearch | RawCoordinatesFinder | ElementFinderCalabash; required) and other top-level scalar fields are the finder's own properties (`XPath`, `Tag`, `CssSelector`, …). Arrays are nested elements (e.g. `SearchCondition` array). Validated pre-flight.</param>
   /// <returns>JSON string with the action ID and group ID, or error message.</returns>
-  [McpServerTool, Description("Adds an action to the project. Call FindActions / GetActionSchema first to learn valid creationTags and parameter names.")]
+  [McpServerTool(Name = nameof(AddAction)), Description("Adds an action to the project. Call FindActions / GetActionSchema first to learn valid creationTags and parameter names.")]
   public McpToolResponse AddAction(
     [Description("Creation Tag of an action, e.g. 'action|VariableOperations|SetValue'. Use the value returned by FindActions / GetActionSchema verbatim.")] string creationTag,
     [Description("Optional. Option Tag of an action. When omitted, derived from the third segment of creationTag (the typical case when creationTag is the value returned by FindActions / GetActionSchema).")] string? optionTag = null,
@@ -295,7 +295,7 @@ public class ActionMetadataTools
   /// <param name="results">JSON string containing the action results.</param>
   /// <param name="finder">Optional: Element-finder JSON string for HTML/Calabash actions. Same shape as <c>AddAction.finder</c>. Validated pre-flight, then applied to the cube's element-finder.</param>
   /// <returns>JSON string with success or error message.</returns>
-  [McpServerTool, Description("Updates an action in the project.")]
+  [McpServerTool(Name = nameof(UpdateAction)), Description("Updates an action in the project.")]
   public McpToolResponse UpdateAction(
     [Description("ID of an action to update")] string actionId,
     [Description("ID of a group where the action is located.")] string groupId,
@@ -369,7 +369,7 @@ public class ActionMetadataTools
   /// Move a batch of cubes into an existing target group or a freshly created one, then park the
   /// editor cursor on the last moved cube so that the next AddAction lands AFTER it (inside the target).
   /// </summary>
-  [McpServerTool, Description("Moves one or more actions into either an existing group OR a freshly created group, and PARKS THE EDITOR CURSOR on the last moved cube so that the next AddAction lands AFTER it (i.e. inside the target group). Semantics: ONE call resolves AT MOST ONE target group and puts every action from the `actions` array into it. Two common workflows: (1) **Batch wrap** — collect N existing cubes into one new group in a single call: pass the whole N-item array with `targetGroupId=null`. (2) **Grow-and-isolate** — add a chunk of cubes via AddAction, then move that whole chunk (or just its last cube) into a new group with `targetGroupId=null`; because the cursor follows the last moved cube into the new group, subsequent AddAction calls keep landing in that new group, growing it chunk by chunk. Use this for things like splitting a long flat sequence into chunks of N cubes per group, or wrapping a loop body. Actions retain their IDs but report the target GroupId after the move. Empty source groups are removed by the engine automatically. Groups have no display name — they're identified by Id only.")]
+  [McpServerTool(Name = nameof(MoveActionsToGroup)), Description("Moves one or more actions into either an existing group OR a freshly created group, and PARKS THE EDITOR CURSOR on the last moved cube so that the next AddAction lands AFTER it (i.e. inside the target group). Semantics: ONE call resolves AT MOST ONE target group and puts every action from the `actions` array into it. Two common workflows: (1) **Batch wrap** — collect N existing cubes into one new group in a single call: pass the whole N-item array with `targetGroupId=null`. (2) **Grow-and-isolate** — add a chunk of cubes via AddAction, then move that whole chunk (or just its last cube) into a new group with `targetGroupId=null`; because the cursor follows the last moved cube into the new group, subsequent AddAction calls keep landing in that new group, growing it chunk by chunk. Use this for things like splitting a long flat sequence into chunks of N cubes per group, or wrapping a loop body. Actions retain their IDs but report the target GroupId after the move. Empty source groups are removed by the engine automatically. Groups have no display name — they're identified by Id only.")]
   public McpToolResponse MoveActionsToGroup(
     [Description("JSON array of {groupId, actionId} pairs identifying actions to move. Order matters — that is the order they will appear in the target group. To wrap N existing cubes into one new group in a single shot, pass all N items with `targetGroupId=null`. Example: `[{\"groupId\":\"src-id\",\"actionId\":\"a1\"},{\"groupId\":\"src-id\",\"actionId\":\"a2\"}, ...]`. To switch the cursor context for the grow-and-isolate workflow you can pass a single anchor cube and continue with AddAction afterwards.")] string actions,
     [Description("Existing target group ID. Leave empty / null to create a NEW group and put ALL actions from the `actions` array there. The new group's Id is returned in the response.")] string? targetGroupId = null,
@@ -426,7 +426,7 @@ public class ActionMetadataTools
   /// <param name="actionId">ID of the action to remove.</param>
   /// <param name="groupId">ID of the group containing the action.</param>
   /// <returns>JSON string with success or error message.</returns>
-  [McpServerTool, Description("Removes an action from the project.")]
+  [McpServerTool(Name = nameof(RemoveAction)), Description("Removes an action from the project.")]
   public McpToolResponse RemoveAction(
     [Description("ID of the action to remove")] string actionId,
     [Description("ID of the group where the action is located")] string groupId)
@@ -452,7 +452,7 @@ public class ActionMetadataTools
   /// Gets the current cursor position.
   /// </summary>
   /// <returns>JSON string with the cursor's action ID and group ID, or error message.</returns>
-  [McpServerTool, Description("Gets the current cursor position in the project diagram.")]
+  [McpServerTool(Name = nameof(GetCursor)), Description("Gets the current cursor position in the project diagram.")]
   public McpToolResponse GetCursor()
   {
     return Invoke(nameof(GetCursor), () =>
@@ -478,7 +478,7 @@ public class ActionMetadataTools
   /// <param name="actionId">ID of the action to set the cursor to.</param>
   /// <param name="groupId">ID of the group containing the action.</param>
   /// <returns>JSON string with success or error message.</returns>
-  [McpServerTool, Description("Sets the cursor to a specific action in the project diagram.")]
+  [McpServerTool(Name = nameof(SetCursor)), Description("Sets the cursor to a specific action in the project diagram.")]
   public McpToolResponse SetCursor(
     [Description("ID of the action to set the cursor to")] string actionId,
     [Description("ID of the group where the action is located")] string? groupId = null)
@@ -506,7 +506,7 @@ public class ActionMetadataTools
   /// <param name="actionId">ID of the action to execute.</param>
   /// <param name="groupId">ID of the group containing the action.</param>
   /// <returns>JSON string with execution status and next action IDs, or error message.</returns>
-  [McpServerTool, Description("Executes a single action in the project at the current cursor position.")]
+  [McpServerTool(Name = nameof(ExecuteAction)), Description("Executes a single action in the project at the current cursor position.")]
   public McpToolResponse ExecuteAction(
     [Description("ID of the action to execute")] string actionId,
     [Description("ID of the group where the action is located")] string groupId)
@@ -539,7 +539,7 @@ public class ActionMetadataTools
   /// <param name="actionId">ID of the action to get the status of.</param>
   /// <param name="groupId">ID of the group containing the action. Leave empty to use the cursor's group.</param>
   /// <returns>JSON string with execution status and next action IDs, or error message.</returns>
-  [McpServerTool, Description("Gets the execution status of an action.")]
+  [McpServerTool(Name = nameof(GetExecuteActionStatus)), Description("Gets the execution status of an action.")]
   public McpToolResponse GetExecuteActionStatus(
     [Description("ID of the action to get the status of")] string actionId,
     [Description("ID of the group where the action is located")] string? groupId = null)
@@ -573,7 +573,7 @@ public class ActionMetadataTools
   /// <param name="skipCount">Number of log entries to skip.</param>
   /// <param name="maxCount">Maximum number of log entries to return.</param>
   /// <returns>JSON string with log entries array, or error message.</returns>
-  [McpServerTool, Description("Gets execution logs from the project. LogLevel flags: Info=1, Warning=2, Error=4. Combine with addition (e.g. 7 for all).")]
+  [McpServerTool(Name = nameof(GetExecutionLogs)), Description("Gets execution logs from the project. LogLevel flags: Info=1, Warning=2, Error=4. Combine with addition (e.g. 7 for all).")]
   public McpToolResponse GetExecutionLogs(
     [Description("Log level flags: Info=1, Warning=2, Error=4. Combine with addition (e.g. 7 for all)")] uint logLevel = 7,
     [Description("Number of log entries to skip")] int skipCount = 0,
@@ -604,7 +604,7 @@ public class ActionMetadataTools
   /// Gets the last error that occurred during project execution.
   /// </summary>
   /// <returns>JSON string with error details, or error message.</returns>
-  [McpServerTool, Description("Gets the last error that occurred during project execution.")]
+  [McpServerTool(Name = nameof(GetLastError)), Description("Gets the last error that occurred during project execution.")]
   public McpToolResponse GetLastError()
   {
     return Invoke(nameof(GetLastError), () =>
@@ -629,7 +629,7 @@ public class ActionMetadataTools
   /// Gets information about the current project.
   /// </summary>
   /// <returns>JSON string with project information, or error message.</returns>
-  [McpServerTool, Description("Gets information about the current project, INCLUDING a freshness check of its project file on disk. 'hasUnsavedChanges' is true when the project open in ProjectMaker has edits that have NOT been written to disk yet — in that case you MUST call SaveProject before running the project in ZenvalorPoster, or it will run the stale on-disk version. 'fileHash' (lowercase hex SHA-256 of the project file bytes on disk), 'fileSizeBytes' and 'lastWriteTimeUtc' describe the SAVED file and match the token returned by SaveProject/OpenProject for the same unchanged file. The hash is computed lazily and is ONLY populated when hasUnsavedChanges is false — when there are unsaved edits (or the project was never saved) these three fields are null, because the on-disk file no longer represents the current project; save first, then re-read to get a matching hash.")]
+  [McpServerTool(Name = nameof(GetProjectInfo)), Description("Gets information about the current project, INCLUDING a freshness check of its project file on disk. 'hasUnsavedChanges' is true when the project open in ProjectMaker has edits that have NOT been written to disk yet — in that case you MUST call SaveProject before running the project in ZenvalorPoster, or it will run the stale on-disk version. 'fileHash' (lowercase hex SHA-256 of the project file bytes on disk), 'fileSizeBytes' and 'lastWriteTimeUtc' describe the SAVED file and match the token returned by SaveProject/OpenProject for the same unchanged file. The hash is computed lazily and is ONLY populated when hasUnsavedChanges is false — when there are unsaved edits (or the project was never saved) these three fields are null, because the on-disk file no longer represents the current project; save first, then re-read to get a matching hash.")]
   public McpToolResponse GetProjectInfo()
   {
     return Invoke(nameof(GetProjectInfo), () =>
@@ -662,7 +662,7 @@ public class ActionMetadataTools
   /// <summary>
   /// Reads the project as a step graph without executing anything — a single bulk call.
   /// </summary>
-  [McpServerTool, Description("Reads the project graph, built from the domain model. To keep the payload small on large projects it is TIERED:\n• DEFAULT (no args) → an OVERVIEW only: 'groups' (each: groupId, label, actionCount; x/y added only when you drill in), 'startActionId'/'startGroupId', and 'summary' (groupCount/actionCount/linkCount). No per-cube nodes or links. Start here.\n• groupId set → the OVERVIEW plus 'nodes' and 'links' for THAT group only (outgoing links included, even cross-group). Use this to drill into one group.\n• full=true → the WHOLE graph at once. LAST RESORT: on a large project this is huge (tens of thousands of tokens) and usually wasteful. To understand or explain a project, DON'T dump it all — read the overview, then drill into the relevant groups with groupId (a handful of scoped reads is far cheaper than full). Reserve full=true for when you truly must see every cube and edge together.\nNode fields: actionId, groupId, type, optionTag, label (present only when set), and the flags isStart/isSwitch/disabled/onErrorPath (present only when true). Link fields: actionId (source), targetActionId, branch ('OnSuccess'/'OnError'/'Default'/'Case:N'), implicit (present only when true). Parameter VALUES are NOT included — call GetActionDetails for one cube. Then FindPath / GetActionConnections to navigate.")]
+  [McpServerTool(Name = nameof(GetProjectStructure)), Description("Reads the project graph, built from the domain model. To keep the payload small on large projects it is TIERED:\n• DEFAULT (no args) → an OVERVIEW only: 'groups' (each: groupId, label, actionCount; x/y added only when you drill in), 'startActionId'/'startGroupId', and 'summary' (groupCount/actionCount/linkCount). No per-cube nodes or links. Start here.\n• groupId set → the OVERVIEW plus 'nodes' and 'links' for THAT group only (outgoing links included, even cross-group). Use this to drill into one group.\n• full=true → the WHOLE graph at once. LAST RESORT: on a large project this is huge (tens of thousands of tokens) and usually wasteful. To understand or explain a project, DON'T dump it all — read the overview, then drill into the relevant groups with groupId (a handful of scoped reads is far cheaper than full). Reserve full=true for when you truly must see every cube and edge together.\nNode fields: actionId, groupId, type, optionTag, label (present only when set), and the flags isStart/isSwitch/disabled/onErrorPath (present only when true). Link fields: actionId (source), targetActionId, branch ('OnSuccess'/'OnError'/'Default'/'Case:N'), implicit (present only when true). Parameter VALUES are NOT included — call GetActionDetails for one cube. Then FindPath / GetActionConnections to navigate.")]
   public McpToolResponse GetProjectStructure(
     [Description("Optional. Drill into this single group — returns its nodes + outgoing links (plus the overview). Empty/null = overview only, unless full=true.")] string? groupId = null,
     [Description("Optional LAST-RESORT flag. Pass \"true\" ONLY when you must see the entire graph at once — on large projects this is very large and usually wasteful. To explain/understand a project, leave this off and drill groups with groupId instead. Ignored when groupId is set. Default false.")] string? full = null)
@@ -790,7 +790,7 @@ public class ActionMetadataTools
   /// <summary>
   /// Shortest execution route between two cubes along outgoing links (including implicit next-in-group).
   /// </summary>
-  [McpServerTool, Description("Finds the shortest execution route between two cubes by following outgoing branches (OnSuccess/OnError/Default/Case, including the implicit next-in-group). Returns found=true with an ordered 'steps' list — each step is {actionId, groupId, branch, implicit}, where 'branch' is the branch taken from the PREVIOUS step to reach this cube (null for the source). 'length' is the number of hops. Returns found=false when no route exists. Use GetProjectStructure first to discover cube ids.")]
+  [McpServerTool(Name = nameof(FindPath)), Description("Finds the shortest execution route between two cubes by following outgoing branches (OnSuccess/OnError/Default/Case, including the implicit next-in-group). Returns found=true with an ordered 'steps' list — each step is {actionId, groupId, branch, implicit}, where 'branch' is the branch taken from the PREVIOUS step to reach this cube (null for the source). 'length' is the number of hops. Returns found=false when no route exists. Use GetProjectStructure first to discover cube ids.")]
   public McpToolResponse FindPath(
     [Description("Source cube actionId (from GetProjectStructure).")] string fromActionId,
     [Description("Destination cube actionId (from GetProjectStructure).")] string toActionId)
@@ -822,7 +822,7 @@ public class ActionMetadataTools
   /// <summary>
   /// Lists every link touching one cube: outgoing branches and incoming edges.
   /// </summary>
-  [McpServerTool, Description("Returns every link touching a single cube: 'outgoing' branches (its OnSuccess/OnError/Default/Case, including the implicit next-in-group) and 'incoming' edges (every cube that points at it). Each edge is {branch, actionId, groupId, implicit}, where actionId is the OTHER endpoint (target for outgoing, source for incoming). 'isStart' is true when this cube is the project entry point. Use this to see how a cube is wired before rerouting links with SetActionLinks.")]
+  [McpServerTool(Name = nameof(GetActionConnections)), Description("Returns every link touching a single cube: 'outgoing' branches (its OnSuccess/OnError/Default/Case, including the implicit next-in-group) and 'incoming' edges (every cube that points at it). Each edge is {branch, actionId, groupId, implicit}, where actionId is the OTHER endpoint (target for outgoing, source for incoming). 'isStart' is true when this cube is the project entry point. Use this to see how a cube is wired before rerouting links with SetActionLinks.")]
   public McpToolResponse GetActionConnections(
     [Description("Cube actionId to inspect (from GetProjectStructure).")] string actionId)
   {
@@ -855,7 +855,7 @@ public class ActionMetadataTools
   /// <param name="actionId">ID of the action to inspect.</param>
   /// <param name="groupId">ID of the group containing the action.</param>
   /// <returns>JSON string with parameters, finder and links, or error message.</returns>
-  [McpServerTool, Description("Returns the parameters, results and active element-finder currently set on a single action in the project, identified by actionId and groupId. Use this to inspect what an existing cube does before changing it — then call UpdateAction with the same creationTag and modified parameters. Prefer this flow over RemoveAction + AddAction when the user asks to fix or tweak an existing cube. The 'finder' field (when present) shows the active selector and its fields — e.g. for HtmlElement cubes with XPathFinder it includes the XPath expression.")]
+  [McpServerTool(Name = nameof(GetActionDetails)), Description("Returns the parameters, results and active element-finder currently set on a single action in the project, identified by actionId and groupId. Use this to inspect what an existing cube does before changing it — then call UpdateAction with the same creationTag and modified parameters. Prefer this flow over RemoveAction + AddAction when the user asks to fix or tweak an existing cube. The 'finder' field (when present) shows the active selector and its fields — e.g. for HtmlElement cubes with XPathFinder it includes the XPath expression.")]
   public McpToolResponse GetActionDetails(
     [Description("ID of the action to inspect (from GetProjectStructure).")] string actionId,
     [Description("ID of the group containing the action (from GetProjectStructure).")] string groupId)
@@ -893,7 +893,7 @@ public class ActionMetadataTools
   /// </summary>
   /// <param name="links">JSON array of link items.</param>
   /// <returns>JSON string with per-item outcomes, or error message.</returns>
-  [McpServerTool, Description("Sets one or more outgoing links between actions in a single batch. Each link points an action's branch (OnSuccess or OnError) at a target action — use this to build cycles (e.g. body → counter → back to If) or to redirect error handling. Pass targetActionId=null/empty to clear an explicit link and fall back to the implicit next-action-in-group rule (which is 'next by position' for OnSuccess and 'no successor / propagate error' for OnError). Items are processed independently; per-item outcomes come back in 'items'.")]
+  [McpServerTool(Name = nameof(SetActionLinks)), Description("Sets one or more outgoing links between actions in a single batch. Each link points an action's branch (OnSuccess or OnError) at a target action — use this to build cycles (e.g. body → counter → back to If) or to redirect error handling. Pass targetActionId=null/empty to clear an explicit link and fall back to the implicit next-action-in-group rule (which is 'next by position' for OnSuccess and 'no successor / propagate error' for OnError). Items are processed independently; per-item outcomes come back in 'items'.")]
   public McpToolResponse SetActionLinks(
     [Description("JSON array of link items, e.g. '[{\"actionId\":\"<counter-id>\",\"groupId\":\"<group-id>\",\"branch\":\"OnSuccess\",\"targetActionId\":\"<if-id>\"}]'. Branch must be 'OnSuccess' or 'OnError'. targetActionId is the destination action, accepted either as the canonical 'groupId|actionId' path or as a bare actionId (resolved automatically); null/empty clears the explicit link and reverts to the implicit next-in-group rule. This is the ONLY supported way to set OnSuccess/OnError — never write them through the AddAction/UpdateAction 'results' map.")] string links)
   {
@@ -940,7 +940,7 @@ public class ActionMetadataTools
   /// Pings the ZenvalorPoster integration to check connectivity.
   /// </summary>
   /// <returns>JSON string with success or error message.</returns>
-  [McpServerTool, Description("Pings the ZenvalorPoster integration to check connectivity.")]
+  [McpServerTool(Name = nameof(Ping)), Description("Pings the ZenvalorPoster integration to check connectivity.")]
   public McpToolResponse Ping()
   {
     return Invoke(nameof(Ping), () =>
@@ -960,7 +960,7 @@ public class ActionMetadataTools
   /// Gets the current product version of ZenvalorPoster.
   /// </summary>
   /// <returns>JSON string with product version and variant, or error message.</returns>
-  [McpServerTool, Description("Returns the current ZenvalorPoster product version and name.")]
+  [McpServerTool(Name = nameof(GetProductVersion)), Description("Returns the current ZenvalorPoster product version and name.")]
   public McpToolResponse GetProductVersion()
   {
     return Invoke(nameof(GetProductVersion), () =>
@@ -984,7 +984,7 @@ public class ActionMetadataTools
   /// Gets the current recording state of the project.
   /// </summary>
   /// <returns>JSON string with recording state, or error message.</returns>
-  [McpServerTool, Description("Gets the current recording state of the project.")]
+  [McpServerTool(Name = nameof(GetRecording)), Description("Gets the current recording state of the project.")]
   public McpToolResponse GetRecording()
   {
     return Invoke(nameof(GetRecording), () =>
@@ -1008,7 +1008,7 @@ public class ActionMetadataTools
   /// </summary>
   /// <param name="isRecording">True to start recording, false to stop recording.</param>
   /// <returns>JSON string with success or error message.</returns>
-  [McpServerTool, Description("Turns recording on or off in the project.")]
+  [McpServerTool(Name = nameof(SetRecording)), Description("Turns recording on or off in the project.")]
   public McpToolResponse SetRecording(
     [Description("True to start recording, false to stop recording")] string isRecording)
   {
@@ -1204,7 +1204,7 @@ public class ActionMetadataTools
         $"Cannot resolve the ZenvalorDroid catalog variant: GetProjectInfo failed ({projectInfo?.ResultCode.ToString() ?? "no response"}). " +
         $"ProjectMaker may still be starting — retry shortly.");
 
-    _catalogTarget = projectInfo.IsRealPhone ? CatalogTarget.DroidRealPhone : CatalogTarget.Droid;
+    _catalogTarget = projectInfo.IsRealPhone ? CatalogTarget.DroidRealPhone : CatalogTarget.ZDroidEmulator;
     return _catalogTarget.Value;
   }
   private static string? DeriveOptionTagIfMissing(string creationTag, string? optionTag)

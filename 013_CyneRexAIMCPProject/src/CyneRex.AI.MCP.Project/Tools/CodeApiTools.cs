@@ -40,7 +40,7 @@ public class CodeApiTools
         "(properties, methods, fields, events) with signatures and summaries. Backed by an " +
         "embedded digest of CyneRex.InterfacesLibrary / CyneRex.CommandCenter / " +
         "CyneRex.Macros / CyneRex.Emulation built from the assemblies' XML docs.")]
-    [McpServerTool]
+    [McpServerTool(Name = nameof(GetCodeApi))]
     public McpToolResponse GetCodeApi(
         [Description("Optional. Type name to look up — accepts either the short name " +
                      "('IZenvalorTable') or the full name " +

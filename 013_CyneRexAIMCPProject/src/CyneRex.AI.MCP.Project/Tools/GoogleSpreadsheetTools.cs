@@ -35,7 +35,7 @@ public class GoogleSpreadsheetTools
         "DefaultItems). GoogleSpreadsheet statics are DISTINCT from regular Table statics " +
         "(see GetTables) — they are the only valid target for the BindToGoogle and Reload " +
         "actions; regular Tables use BindToFile.")]
-    [McpServerTool]
+    [McpServerTool(Name = nameof(GetGoogleSpreadsheets))]
     public McpToolResponse GetGoogleSpreadsheets()
     {
         return Invoke("GetGoogleSpreadsheets", () =>
@@ -56,7 +56,7 @@ public class GoogleSpreadsheetTools
         "action: the action's Table parameter must reference a GoogleSpreadsheet static " +
         "(created here) — pointing at a regular Table static causes ProjectMaker to silently " +
         "rewrite the action to BindToFile. Per-item outcomes come back in 'items'.")]
-    [McpServerTool]
+    [McpServerTool(Name = nameof(AddGoogleSpreadsheets))]
     public McpToolResponse AddGoogleSpreadsheets(
         [Description("JSON array of GoogleSpreadsheetDefinition, e.g. " +
                      "'[{\"name\":\"Sales\",\"colSeparator\":\";\",\"isFirstRowContainsHeaders\":true}]'.")]
@@ -84,7 +84,7 @@ public class GoogleSpreadsheetTools
         "AddGoogleSpreadsheets: Name identifies the target; supply NewName to rename; any " +
         "other field is optional and null means 'do not change'. Renaming updates references " +
         "throughout the project.")]
-    [McpServerTool]
+    [McpServerTool(Name = nameof(UpdateGoogleSpreadsheets))]
     public McpToolResponse UpdateGoogleSpreadsheets(
         [Description("JSON array of GoogleSpreadsheetDefinition. Set 'newName' to rename. " +
                      "Other fields are optional patches.")]
@@ -110,7 +110,7 @@ public class GoogleSpreadsheetTools
     [Description(
         "Removes one or more GoogleSpreadsheet statics. Pass a JSON array of names. Per-item " +
         "outcomes come back in 'items'.")]
-    [McpServerTool]
+    [McpServerTool(Name = nameof(RemoveGoogleSpreadsheets))]
     public McpToolResponse RemoveGoogleSpreadsheets(
         [Description("JSON array of GoogleSpreadsheet names, e.g. '[\"Sales\",\"Inventory\"]'")]
         string names)

@@ -46,7 +46,7 @@ public class TableTools
     /// Returns the project's full table list with per-table settings (separators, type-parsing flags, binding flags,
     /// default items). Renames are done through <see cref="UpdateTables"/> with <c>newName</c> set.
     /// </summary>
-    [McpServerTool, Description("Returns every table in the current project together with its full settings (ColSeparator, RowSeparator, CsvSeparator, IsFirstRowContainsHeaders, BindToFile/SyncWithFile/BindedFile, UseSpecializedFormat, LeaveBlankFile, TryParseType, IsCorrectDisplayInExcel, DefaultItems). Read this BEFORE writing OwnCode|CSharp that touches tables — values are accessed in C# as `project.Tables[\"Name\"]` and per-table settings (ColSeparator, RowSeparator, CsvSeparator) live on the table object. There is NO `project.Separator` property.")]
+    [McpServerTool(Name = nameof(GetTables)), Description("Returns every table in the current project together with its full settings (ColSeparator, RowSeparator, CsvSeparator, IsFirstRowContainsHeaders, BindToFile/SyncWithFile/BindedFile, UseSpecializedFormat, LeaveBlankFile, TryParseType, IsCorrectDisplayInExcel, DefaultItems). Read this BEFORE writing OwnCode|CSharp that touches tables — values are accessed in C# as `project.Tables[\"Name\"]` and per-table settings (ColSeparator, RowSeparator, CsvSeparator) live on the table object. There is NO `project.Separator` property.")]
     public McpToolResponse GetTables()
     {
         return Invoke("GetTables", () =>
@@ -71,7 +71,7 @@ public class TableTools
     /// is required, every other field is optional.
     /// Per-item outcomes come back in <c>items</c>.
     /// </summary>
-    [McpServerTool, Description("Adds one or more tables in a single batch. CANONICAL way to seed a table with both columns and headers: pass `defaultItems` as a 2-D array where the FIRST row is the header names and `isFirstRowContainsHeaders=true`. Tables created this way already have all columns AND headers in one call — no need for follow-up AddTableColumn / AddTableRow. Other fields are optional (Name required; ColSeparator, ColSeparatorType, RowSeparator, RowSeparatorType, CsvSeparator, BindToFile, SyncWithFile, BindedFile, UseSpecializedFormat, LeaveBlankFile, TryParseType, IsCorrectDisplayInExcel). Per-item outcomes come back in 'items'.")]
+    [McpServerTool(Name = nameof(AddTables)), Description("Adds one or more tables in a single batch. CANONICAL way to seed a table with both columns and headers: pass `defaultItems` as a 2-D array where the FIRST row is the header names and `isFirstRowContainsHeaders=true`. Tables created this way already have all columns AND headers in one call — no need for follow-up AddTableColumn / AddTableRow. Other fields are optional (Name required; ColSeparator, ColSeparatorType, RowSeparator, RowSeparatorType, CsvSeparator, BindToFile, SyncWithFile, BindedFile, UseSpecializedFormat, LeaveBlankFile, TryParseType, IsCorrectDisplayInExcel). Per-item outcomes come back in 'items'.")]
     public McpToolResponse AddTables(
         [Description("JSON array of TableDefinition. To create a table with headers in one call: '[{\"name\":\"Products\",\"colSeparator\":\";\",\"isFirstRowContainsHeaders\":true,\"defaultItems\":[[\"Title\",\"Price\",\"Url\"]]}]'. defaultItems accepts a 2-D array of strings (rows × cells); the MCP layer flattens it to the engine's string format using the table's separators.")] string tables)
     {
@@ -93,7 +93,7 @@ public class TableTools
     /// Setting <c>newName</c> to a non-empty value renames; otherwise leaves the existing name. Other fields are
     /// optional patches — null means "leave the current value".
     /// </summary>
-    [McpServerTool, Description("Updates one or more tables in a single batch. Same DTO as AddTables: Name identifies the target; supply NewName to rename; any other field is optional and null means 'do not change'. Renaming updates references throughout the project.")]
+    [McpServerTool(Name = nameof(UpdateTables)), Description("Updates one or more tables in a single batch. Same DTO as AddTables: Name identifies the target; supply NewName to rename; any other field is optional and null means 'do not change'. Renaming updates references throughout the project.")]
     public McpToolResponse UpdateTables(
         [Description("JSON array of TableDefinition. Set 'newName' to rename. Other fields are optional patches.")] string tables)
     {
@@ -113,7 +113,7 @@ public class TableTools
     /// <summary>
     /// Removes one or more tables by name in a single batch. Pass a JSON array of names. Per-name outcomes come back in <c>items</c>.
     /// </summary>
-    [McpServerTool, Description("Removes one or more tables. Pass a JSON array of names. Per-item outcomes come back in 'items'.")]
+    [McpServerTool(Name = nameof(RemoveTables)), Description("Removes one or more tables. Pass a JSON array of names. Per-item outcomes come back in 'items'.")]
     public McpToolResponse RemoveTables(
         [Description("JSON array of table names, e.g. '[\"Products\",\"Orders\"]'")] string names)
     {
@@ -133,7 +133,7 @@ public class TableTools
     /// <summary>
     /// Returns the column topology of a single table (column keys + header flag + header values).
     /// </summary>
-    [McpServerTool, Description("Gets the columns of a table. Returns column keys (A, B, C...), whether the first row contains headers, and the header values if applicable.")]
+    [McpServerTool(Name = nameof(GetTableColumns)), Description("Gets the columns of a table. Returns column keys (A, B, C...), whether the first row contains headers, and the header values if applicable.")]
     public McpToolResponse GetTableColumns(
         [Description("Name of the table")] string name)
     {
@@ -158,7 +158,7 @@ public class TableTools
     /// <summary>
     /// Appends a new empty column to a table. The new column is given the next key (<c>A</c>, <c>B</c>, …).
     /// </summary>
-    [McpServerTool, Description("Appends a single empty column to an existing table; the new column gets the next Excel-style key (A, B, C...). Columns have no name field — when `IsFirstRowContainsHeaders=true` the header text is the value at row 0 / column N. Prefer creating tables with `AddTables` + `defaultItems` (one call seeds columns AND headers) over calling this N times.")]
+    [McpServerTool(Name = nameof(AddTableColumn)), Description("Appends a single empty column to an existing table; the new column gets the next Excel-style key (A, B, C...). Columns have no name field — when `IsFirstRowContainsHeaders=true` the header text is the value at row 0 / column N. Prefer creating tables with `AddTables` + `defaultItems` (one call seeds columns AND headers) over calling this N times.")]
     public McpToolResponse AddTableColumn(
         [Description("Name of the table to append a column to.")] string name)
     {
@@ -179,7 +179,7 @@ public class TableTools
     /// Returns rows (cells only) of a table with optional skip/take pagination. <c>totalCount</c> on the response
     /// reports the full row count so callers can decide whether to page.
     /// </summary>
-    [McpServerTool, Description("Gets rows of a table. Returns up to 'take' rows starting from 'skip'. Each row is an array of cell values ordered by column (A, B, C...). Use totalCount in the response to determine if more pages exist.")]
+    [McpServerTool(Name = nameof(GetTableRows)), Description("Gets rows of a table. Returns up to 'take' rows starting from 'skip'. Each row is an array of cell values ordered by column (A, B, C...). Use totalCount in the response to determine if more pages exist.")]
     public McpToolResponse GetTableRows(
         [Description("Name of the table")] string name,
         [Description("Number of rows to skip for pagination. Default is 0.")] int skip = 0,
@@ -208,7 +208,7 @@ public class TableTools
     /// trailing values default to empty string. For batches of rows, prefer editing the table's <c>DefaultItems</c>
     /// through <see cref="AddTables"/> / <see cref="UpdateTables"/>.
     /// </summary>
-    [McpServerTool, Description("Appends a single row to a table. Values map to columns A, B, C... in order; missing values default to empty string. NOT for setting headers on a brand-new table — use `AddTables` with `defaultItems` for that.")]
+    [McpServerTool(Name = nameof(AddTableRow)), Description("Appends a single row to a table. Values map to columns A, B, C... in order; missing values default to empty string. NOT for setting headers on a brand-new table — use `AddTables` with `defaultItems` for that.")]
     public McpToolResponse AddTableRow(
         [Description("Name of the table")] string name,
         [Description("JSON array of cell values for the new row ordered by column (A, B, C...), e.g. '[\"val1\", \"val2\"]'")] string values)

@@ -28,7 +28,7 @@ public class VariableTools
 
     #region MCP Tools
 
-    [McpServerTool, Description(
+    [McpServerTool(Name = nameof(GetVariables)), Description(
         "Returns every variable in the current project together with its full settings " +
         "(DefaultValue, Comment, Group). Read this BEFORE writing OwnCode|CSharp that touches " +
         "variables — values are accessed in C# as `project.Variables[\"Name\"].Value` " +
@@ -42,7 +42,7 @@ public class VariableTools
                 : McpToolResponse.Fail(result.Error ?? "Failed to get variables.");
         });
 
-    [McpServerTool, Description(
+    [McpServerTool(Name = nameof(AddVariables)), Description(
         "Adds one or more variables in a single batch. The 'variables' argument is a JSON " +
         "array of VariableDefinition objects (Name is required; DefaultValue, Comment, Group " +
         "are optional; Group defaults to 'UserDefined'). Items are processed independently; " +
@@ -60,7 +60,7 @@ public class VariableTools
                 : McpToolResponse.Fail(result.Error ?? "Failed to add variables.");
         }, parameters: $"count={CountOrZero(variables)}");
 
-    [McpServerTool, Description(
+    [McpServerTool(Name = nameof(UpdateVariables)), Description(
         "Updates one or more variables in a single batch. Same DTO as AddVariables: Name " +
         "identifies the target; supply NewName to rename; any other field is optional and null " +
         "means 'do not change'. Renaming updates references throughout the project.")]
@@ -77,7 +77,7 @@ public class VariableTools
                 : McpToolResponse.Fail(result.Error ?? "Failed to update variables.");
         }, parameters: $"count={CountOrZero(variables)}");
 
-    [McpServerTool, Description(
+    [McpServerTool(Name = nameof(RemoveVariables)), Description(
         "Removes one or more variables. Pass a JSON array of names. Per-item outcomes come back in 'items'.")]
     public McpToolResponse RemoveVariables(
         [Description("JSON array of variable names, e.g. '[\"Counter\",\"Url\"]'")]
@@ -92,7 +92,7 @@ public class VariableTools
                 : McpToolResponse.Fail(result.Error ?? "Failed to remove variables.");
         }, parameters: $"count={CountOrZero(names)}");
 
-    [McpServerTool, Description(
+    [McpServerTool(Name = nameof(GetVariableValue)), Description(
         "Gets the current runtime value and default value of a variable. The runtime value may differ from the default value during an active debug session.")]
     public McpToolResponse GetVariableValue(
         [Description("Name of the variable")] string name)
@@ -104,7 +104,7 @@ public class VariableTools
                 : McpToolResponse.Fail(result.Error ?? "Failed to get variable value.");
         }, parameters: $"name={name}");
 
-    [McpServerTool, Description(
+    [McpServerTool(Name = nameof(SetVariableValue)), Description(
         "Sets the current runtime value of a variable. This affects the active debug session but does not change the project's default value.")]
     public McpToolResponse SetVariableValue(
         [Description("Name of the variable")] string name,

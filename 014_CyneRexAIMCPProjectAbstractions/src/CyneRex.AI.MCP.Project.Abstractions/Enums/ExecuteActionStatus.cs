@@ -5,4 +5,7 @@ namespace CyneRex.AI.MCP.Project.Abstractions.Enums;
 /// </summary>
 public enum ExecuteActionStatus
 {
+    NotExecuted,
+    Success,
+    Fail
 }

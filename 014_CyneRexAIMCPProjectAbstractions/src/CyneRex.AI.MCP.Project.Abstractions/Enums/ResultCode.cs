@@ -8,5 +8,6 @@ public enum ResultCode
     Success = 0,
     OK = Success,
     RESULT_OK = Success,
-    ValidationFailed = 1
+    ValidationFailed = 1,
+    Failed = 2
 }

@@ -22,7 +22,7 @@ public class ListTools
         _logger = logger;
     }
 
-    [McpServerTool]
+    [McpServerTool(Name = nameof(GetLists))]
     [Description("Returns every list in the current project together with its full settings (Splitter, SplitterType, BindToFile/SyncWithFile/BindedFile, LeaveBlankFile, DefaultItems). Read this BEFORE writing OwnCode|CSharp that touches lists — values are accessed in C# as `project.Lists[\"Name\"]` and the list-level settings (e.g. Splitter) live on each list, not on `project`.")]
     public McpToolResponse GetLists()
     {
@@ -35,7 +35,7 @@ public class ListTools
         });
     }
 
-    [McpServerTool]
+    [McpServerTool(Name = nameof(AddLists))]
     [Description("Adds one or more lists to the current project in a single batch. The 'lists' argument is a JSON array of ListDefinition objects (Name is required; Splitter, SplitterType, BindToFile, SyncWithFile, BindedFile, LeaveBlankFile, DefaultItems are optional). Items are processed independently — a failure on one does not abort the rest; per-item outcomes come back in 'items'.")]
     public McpToolResponse AddLists(
         [Description("JSON array of ListDefinition, e.g. '[{\"name\":\"Names\"},{\"name\":\"Prices\",\"splitter\":\";\",\"splitterType\":\"Text\"}]'")] string lists)
@@ -52,7 +52,7 @@ public class ListTools
         }, $"count={CountOrZero(lists)}");
     }
 
-    [McpServerTool]
+    [McpServerTool(Name = nameof(UpdateLists))]
     [Description("Updates one or more existing lists in a single batch. Same DTO as AddLists: Name identifies the target list; supply NewName to rename; any other field is optional and null means 'do not change'. Renaming updates references throughout the project.")]
     public McpToolResponse UpdateLists(
         [Description("JSON array of ListDefinition. Set 'newName' to rename. Other fields are optional patches.")] string lists)
@@ -69,7 +69,7 @@ public class ListTools
         }, $"count={CountOrZero(lists)}");
     }
 
-    [McpServerTool]
+    [McpServerTool(Name = nameof(RemoveLists))]
     [Description("Removes one or more lists from the current project. Pass a JSON array of names. Per-item outcomes come back in 'items'.")]
     public McpToolResponse RemoveLists(
         [Description("JSON array of list names, e.g. '[\"Names\",\"Prices\"]'")] string names)
@@ -86,7 +86,7 @@ public class ListTools
         }, $"count={CountOrZero(names)}");
     }
 
-    [McpServerTool]
+    [McpServerTool(Name = nameof(GetListItems))]
     [Description("Gets the current items of a list — this is the LIVE runtime state. After cubes like HtmlElement|ParsePage, List|Add or OwnCode|CSharp run via ExecuteAction, the items they appended are returned here. Before any execution the list contains its project-level default items (the same ones AddListItems writes to). Returns up to 'take' items starting from 'skip'; consult totalCount for paging.")]
     public McpToolResponse GetListItems(
         [Description("Name of the list")] string name,
@@ -109,7 +109,7 @@ public class ListTools
         }, $"name={name}, skip={skip}, take={take}");
     }
 
-    [McpServerTool]
+    [McpServerTool(Name = nameof(AddListItems))]
     [Description("Adds items to an existing list in the current project. Appends to any items already in the list.")]
     public McpToolResponse AddListItems(
         [Description("Name of the list")] string name,
