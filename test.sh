@@ -16,7 +16,13 @@ dotnet test tests/CyneRex.Tests -c "$CONFIG" --no-build -nologo 2>&1 | tee "$net
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 desk_out=$(mktemp)
-xvfb-run -a mono "$runner" tests/CyneRex.Desktop.Tests/bin/$CONFIG/net48/CyneRex.Desktop.Tests.dll -noshadow 2>&1 | tee "$desk_out" || status=1
+# One Mono process per test folder (namespace): Mono 6.8 has crashed with some parts' tests in one process.
+for dir in tests/CyneRex.Desktop.Tests/*/; do
+  part=$(basename "$dir")
+  case "$part" in bin|obj) continue ;; esac
+  xvfb-run -a mono "$runner" tests/CyneRex.Desktop.Tests/bin/$CONFIG/net48/CyneRex.Desktop.Tests.dll -noshadow \
+    -namespace "CyneRex.Desktop.Tests.$part" 2>&1 | tee -a "$desk_out" || status=1
+done
 
 count() { grep -oE "$1:? +[0-9]+" "$2" | grep -oE '[0-9]+' | awk '{s+=$1} END {print s+0}'; }
 net_total=$(count Total "$net_out"); net_failed=$(count Failed "$net_out")
