@@ -1,4 +1,3 @@
-using System.Net.Http.Json;
 using System.Text.Json;
 using CyneRex.Tests.Support;
 
@@ -34,8 +33,11 @@ public sealed class OrchestratorFixture : IDisposable
         mcpEndpoints = mcpEndpoints ?? Array.Empty<string>(),
     };
 
-    public Task<HttpResponseMessage> PostAsync(string path, object body) =>
-        Http.PostAsJsonAsync(Orchestrator.BaseUrl + path, body);
+    public Task<HttpResponseMessage> PostAsync(string path, object body) => PostAsync(Http, Orchestrator.BaseUrl + path, body);
+
+    /// <summary>Posts JSON with a Content-Length, as the chat API does (a chunked body may be left unread and reset).</summary>
+    public static Task<HttpResponseMessage> PostAsync(HttpClient http, string url, object body) =>
+        http.PostAsync(url, new StringContent(JsonSerializer.Serialize(body), System.Text.Encoding.UTF8, "application/json"));
 
     /// <summary>The NDJSON lines of a streamed reply.</summary>
     public async Task<List<JsonElement>> StreamAsync(string path, object body)

@@ -106,7 +106,7 @@ public class OrchestratorHttpTests(OrchestratorFixture fx) : IClassFixture<Orche
     [InlineData("PUT", "/cancel")]
     public async Task Other_routes_and_methods_answer_404(string method, string path)
     {
-        var response = await fx.Http.SendAsync(new HttpRequestMessage(new HttpMethod(method), fx.Orchestrator.BaseUrl + path) { Content = JsonContent.Create(new { }) });
+        var response = await fx.Http.SendAsync(new HttpRequestMessage(new HttpMethod(method), fx.Orchestrator.BaseUrl + path) { Content = new StringContent("{}") });
 
         Assert.Equal(HttpStatusCode.NotFound, response.StatusCode);
     }
@@ -117,7 +117,7 @@ public class OrchestratorHttpTests(OrchestratorFixture fx) : IClassFixture<Orche
         var logDir = Path.Combine(Path.GetTempPath(), "orc-nolog-" + Guid.NewGuid().ToString("N"));
         using var orchestrator = OrchestratorFixture.StartOrchestrator("--port={port}", "--log-dir=" + logDir, "--no-log");
 
-        var response = await fx.Http.PostAsJsonAsync(orchestrator.BaseUrl + "/agent/chat", fx.Request("nolog", "quiet"));
+        var response = await OrchestratorFixture.PostAsync(fx.Http, orchestrator.BaseUrl + "/agent/chat", fx.Request("nolog", "quiet"));
 
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         Assert.False(Directory.Exists(logDir));
