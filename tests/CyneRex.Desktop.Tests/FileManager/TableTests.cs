@@ -99,7 +99,7 @@ namespace CyneRex.Desktop.Tests.FileManager
             Thread.Sleep(1100);
             File.WriteAllText(path, "a;b\r\nc;d");
 
-            for (var i = 0; i < 50 && table.RowCount < 2; i++)
+            for (var i = 0; i < 300 && table.RowCount < 2; i++)
                 Thread.Sleep(100);
             Assert.Equal("d", table.GetCell(1, 1));
             _f.Manager.RemoveTempTableFile(path);

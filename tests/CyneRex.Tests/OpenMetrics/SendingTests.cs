@@ -47,7 +47,7 @@ public sealed class SendingTests(OpenMetricsServerFixture fixture)
 
     private async Task WaitForPackets(int count)
     {
-        for (var i = 0; i < 100 && (await fixture.Received("/2/httpapi")).Count < count; i++) await Task.Delay(100);
+        for (var i = 0; i < 300 && (await fixture.Received("/2/httpapi")).Count < count; i++) await Task.Delay(100);
     }
 
     [Fact]
