@@ -26,7 +26,8 @@ app.MapPost("/v1/chat/completions", async (HttpContext http) =>
     var messages = request["messages"]!.AsArray().Select(m => m!.AsObject()).ToList();
     var (content, toolCall) = Answer(messages, request["tools"]?.AsArray());
     var promptTokens = messages.Sum(m => CountWords(Text(m["content"])));
-    var usage = new { prompt_tokens = promptTokens, completion_tokens = CountWords(content), total_tokens = promptTokens + CountWords(content) };
+    var completionTokens = CountWords(content);
+    var usage = new { prompt_tokens = promptTokens, completion_tokens = completionTokens, total_tokens = promptTokens + completionTokens };
     var id = "chatcmpl-" + Guid.NewGuid().ToString("N");
     var created = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     var toolCalls = toolCall is null ? null : new[] { new { index = 0, id = "call_" + Guid.NewGuid().ToString("N")[..12], type = "function", function = toolCall } };

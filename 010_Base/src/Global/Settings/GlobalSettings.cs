@@ -38,10 +38,11 @@ namespace Global
             foreach (var line in File.ReadAllLines(path))
             {
                 var text = line.Trim();
+                var equals = text.IndexOf('=');
                 if (text.StartsWith("[") && text.EndsWith("]"))
                     group = text.Substring(1, text.Length - 2);
-                else if (text.IndexOf('=') > 0)
-                    _values[group + "\\" + text.Substring(0, text.IndexOf('=')).Trim()] = text.Substring(text.IndexOf('=') + 1).Trim();
+                else if (equals > 0)
+                    _values[group + "\\" + text.Substring(0, equals).Trim()] = text.Substring(equals + 1).Trim();
             }
         }
 

@@ -200,7 +200,7 @@ public sealed class AiCubeRuntime : IAiCubeRuntime
     private static bool IsAbortedRead(Exception ex) =>
         ex is IOException || ex is ObjectDisposedException || ex is HttpRequestException;
 
-    private static bool IsRetryable(HttpStatusCode? status)
+    internal static bool IsRetryable(HttpStatusCode? status)
     {
         if (!status.HasValue) return false;
         switch (status.Value)

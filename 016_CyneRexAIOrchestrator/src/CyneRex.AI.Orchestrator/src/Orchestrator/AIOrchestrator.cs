@@ -113,7 +113,8 @@ namespace CyneRex.AI.Orchestrator
 
                 kernel.Data["AIOrchestrator.SessionId"] = sessionId;
                 kernel.Data[AssistantReadOnlyFilter.ReadOnlyModeDataKey] = toolsMode == AssistantToolsMode.ReadOnly;
-                kernel.Data["AIOrchestrator.ToolCallStats"] = new Dictionary<string, (int count, int failures)>();
+                var toolCallStats = new Dictionary<string, (int count, int failures)>();
+                kernel.Data["AIOrchestrator.ToolCallStats"] = toolCallStats;
                 kernel.Data["AIOrchestrator.ConsecutiveDomText"] = 0;
                 kernel.Data.Remove("AIOrchestrator.IterationCapHit");
                 info.ProgressHolder.Current = progress;
@@ -157,8 +158,7 @@ namespace CyneRex.AI.Orchestrator
                     iterationCapHit = capHit,
                     inputTokens = usage?.InputTokenCount,
                     outputTokens = usage?.OutputTokenCount,
-                    toolCalls = ((Dictionary<string, (int count, int failures)>)kernel.Data["AIOrchestrator.ToolCallStats"]!)
-                        .ToDictionary(kv => kv.Key, kv => $"{kv.Value.count} calls, {kv.Value.failures} failed"),
+                    toolCalls = toolCallStats.ToDictionary(kv => kv.Key, kv => $"{kv.Value.count} calls, {kv.Value.failures} failed"),
                     reply,
                 });
                 return reply;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
@@ -23,7 +22,7 @@ namespace CyneRex.AI.Chat.Api.Orchestration.Runtimes
                 using (var content = new StringContent(body, Encoding.UTF8, "application/json"))
                 using (var response = await _http.PostAsync(_agentChatEndpoint, content, cancellationToken).ConfigureAwait(false))
                 {
-                    if (attempt < MaxRetries && IsRetryable(response.StatusCode))
+                    if (attempt < MaxRetries && AiCubeRuntime.IsRetryable(response.StatusCode))
                     {
                         await Task.Delay(TimeSpan.FromSeconds(Math.Pow(2, attempt)), cancellationToken).ConfigureAwait(false);
                         continue;
@@ -38,9 +37,5 @@ namespace CyneRex.AI.Chat.Api.Orchestration.Runtimes
                 }
             }
         }
-
-        private static bool IsRetryable(HttpStatusCode status) =>
-            status == (HttpStatusCode)429 || status == HttpStatusCode.InternalServerError ||
-            status == HttpStatusCode.ServiceUnavailable || status == HttpStatusCode.GatewayTimeout;
     }
 }
