@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
+using CyneRex.Tests.AndroidMcp;
 using CyneRex.Tests.Support;
 using Xunit;
 
@@ -78,6 +79,22 @@ public class OrchestratorHttpTests(OrchestratorFixture fx) : IClassFixture<Orche
 
         long InputTokens(List<JsonElement> lines) => lines.Single(l => l.GetProperty("stage").GetString() == "usage").GetProperty("inputTokens").GetInt64();
         Assert.Equal(InputTokens(plain) + 11, InputTokens(seeded));
+    }
+
+    [Fact]
+    public async Task A_turn_whose_mcp_server_is_down_leaves_the_next_turn_working()
+    {
+        using var android = new AndroidMcpFixture();
+        var session = Guid.NewGuid().ToString("N");
+        var down = $"http://127.0.0.1:{ServerProcess.FreePort()}";
+
+        var failed = await fx.PostAsync("/agent/chat", fx.Request(session, "StartDevice please", mcpEndpoints: [android.Mcp.BaseUrl, down]));
+        var next = await fx.PostAsync("/agent/chat", fx.Request(session, "StartDevice please", mcpEndpoints: [android.Mcp.BaseUrl]));
+        var body = await next.Content.ReadFromJsonAsync<JsonElement>();
+
+        Assert.Equal(HttpStatusCode.InternalServerError, failed.StatusCode);
+        Assert.True(body.GetProperty("success").GetBoolean(), body.ToString());
+        Assert.StartsWith("McpTools0-StartDevice returned:", body.GetProperty("reply").GetString());
     }
 
     [Fact]

@@ -109,7 +109,18 @@ namespace CyneRex.AI.Orchestrator
                 var info = await _factory.GetOrRebuildKernelAsync(sessionId, modelId, token, serverEndpoint).ConfigureAwait(false);
                 var kernel = info.Kernel;
                 if (toolsMode != AssistantToolsMode.None && info.McpClients is null && mcpEndpoints is { Length: > 0 })
-                    info.McpClients = await _mcpLoader.LoadAsync(kernel, mcpEndpoints, cts.Token).ConfigureAwait(false);
+                {
+                    try
+                    {
+                        info.McpClients = await _mcpLoader.LoadAsync(kernel, mcpEndpoints, cts.Token).ConfigureAwait(false);
+                    }
+                    catch
+                    {
+                        // Tools imported before the failure stay on the kernel: drop it, so the next turn loads into a fresh one.
+                        await _factory.DisposeSessionAsync(sessionId).ConfigureAwait(false);
+                        throw;
+                    }
+                }
 
                 kernel.Data["AIOrchestrator.SessionId"] = sessionId;
                 kernel.Data[AssistantReadOnlyFilter.ReadOnlyModeDataKey] = toolsMode == AssistantToolsMode.ReadOnly;
