@@ -22,6 +22,8 @@ namespace CyneRex.Stubs.BrowserInstance
             while (i < selector.Length)
             {
                 xpath.Append(Compound(selector, ref i));
+                if (i < selector.Length && !char.IsWhiteSpace(selector[i]) && ">+~".IndexOf(selector[i]) < 0)
+                    throw new FormatException("Unsupported '" + selector[i] + "' in " + selector);
                 var combinator = ' ';
                 var spaced = false;
                 while (i < selector.Length && (char.IsWhiteSpace(selector[i]) || ">+~".IndexOf(selector[i]) >= 0))
