@@ -22,13 +22,23 @@ namespace CyneRex.Desktop.Tests.ChatApi
             Port = port;
         }
 
+        // Ports below Linux's ephemeral range, taken in turn, as in tests/CyneRex.Tests' ServerProcess.
+        private static int _nextPort = 20000 + new Random().Next(10000);
+
         public static int FreePort()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            while (true)
+            {
+                var port = Interlocked.Increment(ref _nextPort);
+                try
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, port);
+                    listener.Start();
+                    listener.Stop();
+                    return port;
+                }
+                catch (SocketException) { }
+            }
         }
 
         /// <summary>Starts the built program of a project folder with "{port}" in its arguments replaced, and waits until it listens.</summary>

@@ -22,13 +22,18 @@ public sealed class ServerProcess : IDisposable
     public static string Dll(string projectFolder, string assemblyName) =>
         Path.Combine(RepoRoot, projectFolder, "bin", Configuration, "net10.0", assemblyName + ".dll");
 
+    // Ports below Linux's ephemeral range (32768 and up), taken in turn: an outgoing connection's source port,
+    // or a readiness probe connected to itself, can then not hold a server's port before the server binds it.
+    private static int _nextPort = 20000 + Random.Shared.Next(10000);
+
     public static int FreePort()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
+        while (true)
+        {
+            var port = Interlocked.Increment(ref _nextPort);
+            try { var listener = new TcpListener(IPAddress.Loopback, port); listener.Start(); listener.Stop(); return port; }
+            catch (SocketException) { }
+        }
     }
 
     /// <summary>Starts the program with "{port}" in its arguments replaced by a free port, and waits until it listens.</summary>
