@@ -22,8 +22,7 @@ namespace CyneRex.Stubs.BrowserInstance
             while (i < selector.Length)
             {
                 xpath.Append(Compound(selector, ref i));
-                if (i < selector.Length && !char.IsWhiteSpace(selector[i]) && ">+~".IndexOf(selector[i]) < 0)
-                    throw new FormatException("Unsupported '" + selector[i] + "' in " + selector);
+                var compoundEnd = i;
                 var combinator = ' ';
                 var spaced = false;
                 while (i < selector.Length && (char.IsWhiteSpace(selector[i]) || ">+~".IndexOf(selector[i]) >= 0))
@@ -36,6 +35,8 @@ namespace CyneRex.Stubs.BrowserInstance
                 }
                 if (i >= selector.Length)
                     break;
+                if (i == compoundEnd)
+                    throw new FormatException("Unsupported '" + selector[i] + "' in " + selector);
                 if (combinator == '>')
                     xpath.Append('/');
                 else if (combinator == '+')
