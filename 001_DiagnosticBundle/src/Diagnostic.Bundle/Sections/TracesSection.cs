@@ -143,7 +143,7 @@ namespace Diagnostic.Bundle
                 {
                     FromUtc = ctx.Request.FromUtc,
                     ToUtc = ctx.Request.ToUtc,
-                    LogTimeZoneOffset = TimeZoneInfo.Local.BaseUtcOffset,
+                    LogTimeZoneOffset = TimeZoneInfo.Local.GetUtcOffset(ctx.Request.ToUtc ?? ctx.Request.FromUtc ?? DateTime.UtcNow),
                 });
 
                 foreach (string file in traceFiles)
