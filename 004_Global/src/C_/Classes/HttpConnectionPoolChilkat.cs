@@ -149,6 +149,12 @@ namespace HttpExecutor
                 }
 
                 var emptyThreadId = CreateNewHttpObject(threadId, Guid.NewGuid().ToString());
+                emptyThreadId.SetIsBusy(true);
+                List<string> emptyThreadKeys = _threadConnections.GetOrAdd(threadId, new List<string>());
+                lock (emptyThreadKeys)
+                {
+                    emptyThreadKeys.Add(emptyThreadId.GetKey());
+                }
                 RegisterHttpObject(emptyThreadId);
                 return emptyThreadId;
             }
@@ -357,12 +363,15 @@ namespace HttpExecutor
             try
             {
                 long thresholdTicks = DateTime.Now.Ticks - _maxConnectionLifetimeSeconds * 10000000L;
-                List<HttpConnectionObject> expired = _pool.Values.Where(conn => !conn.IsBusy() && conn.GetLastUse() < thresholdTicks).ToList();
-                foreach (var connection in expired)
+                lock (_lockObject)
                 {
-                    CloseConnectionObject(connection);
+                    List<HttpConnectionObject> expired = _pool.Values.Where(conn => !conn.IsBusy() && conn.GetLastUse() < thresholdTicks).ToList();
+                    foreach (var connection in expired)
+                    {
+                        CloseConnectionObject(connection);
+                    }
+                    expired.Clear();
                 }
-                expired.Clear();
             }
             catch (Exception exception)
             {
