@@ -222,6 +222,8 @@ namespace HttpExecutor
                 catch (Exception e)
                 {
                     logger.Debug(e, "DownloadDirectly");
+                    isError = true;
+                    errorMessage = e.Message;
                 }
                 finally
                 {
