@@ -232,6 +232,7 @@ namespace CyneRex.CommandCenter
 
         public IEnumerator<HtmlElement> GetEnumerator()
         {
+            Reset();
             return this;
         }
 
