@@ -1827,7 +1827,7 @@ namespace CyneRex.CommandCenter
                     string mes = CommandTransfer.CreateMessage(Adress, "Tab_PageScale_Get",
                                                             "zp_id", _zpID.ToString(CultureInfo.InvariantCulture));
                     string response = Transfer.SendMessageWait(mes, out bool IsMessageOK);
-                    return ZPConverter.ConvertToInt(response, Transfer, IsMessageOK, out _errorDetected);
+                    return ZPConverter.ConvertToDouble(response, Transfer, IsMessageOK, out _errorDetected);
                 }
                 else
                 {
