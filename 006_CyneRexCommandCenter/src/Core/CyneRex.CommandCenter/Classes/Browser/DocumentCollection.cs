@@ -117,7 +117,7 @@ namespace CyneRex.CommandCenter
 		public Document GetByNumber(int number)
 		{
 			_errorDetected = false;
-			if (!IsVoid && _zpIds.Count > number)
+			if (!IsVoid && number >= 0 && _zpIds.Count > number)
 			{
 				return new Document(_zpIds[number], _adress, _transfer, _zpConverter);
 			}
@@ -158,7 +158,7 @@ namespace CyneRex.CommandCenter
 			_errorDetected = false;
 			if (!IsVoid && documents != null)
 			{
-				for (var i = 0; i < documents.Count; i++)
+				for (int i = 0, count = documents.Count; i < count; i++)
 				{
 					_zpIds.Add(documents.GetByNumber(i).ZP_ID);
 				}
@@ -206,7 +206,7 @@ namespace CyneRex.CommandCenter
 			_errorDetected = false;
 			if (!IsVoid && document != null)
 			{
-				if (_zpIds.Count > index)
+				if (index >= 0 && _zpIds.Count > index)
 				{
 					_zpIds.Insert(index, document.ZP_ID);
 					return;
@@ -234,7 +234,7 @@ namespace CyneRex.CommandCenter
 			_errorDetected = false;
 			if (!IsVoid && documents != null)
 			{
-				if (_zpIds.Count > index)
+				if (index >= 0 && _zpIds.Count > index)
 				{
 					_zpIds.InsertRange(index, documents._zpIds);
 					return;
@@ -267,7 +267,7 @@ namespace CyneRex.CommandCenter
 				if (documents != null)
 				{
 					zpIds.AddRange(documents.Select(document => document.ZP_ID));
-					if (_zpIds.Count > index)
+					if (index >= 0 && _zpIds.Count > index)
 					{
 						_zpIds.InsertRange(index, zpIds);
 						return;
@@ -291,7 +291,7 @@ namespace CyneRex.CommandCenter
 		public void Remove(int index)
 		{
 			_errorDetected = false;
-			if (!IsVoid && _zpIds.Count > index)
+			if (!IsVoid && index >= 0 && _zpIds.Count > index)
 			{
 				_zpIds.RemoveAt(index);
 				return;
