@@ -96,7 +96,7 @@ namespace CyneRex.CommandCenter
         return true;
       }
 
-      if (Name.Equals(other.Name) && Id.Equals(other.Id))
+      if (string.Equals(Name, other.Name) && string.Equals(Id, other.Id))
       {
         return Kind.Equals(other.Kind);
       }
