@@ -617,6 +617,8 @@ namespace CyneRex.FileManager
                         case ".csv":
                             ef.Save(ms, new CsvSaveOptions(CsvType.SemicolonDelimited));
                             break;
+                        default:
+                            return;
                     }
                     FileHelper.WriteAllStream(path, ms, null, false);
                 }
@@ -1039,11 +1041,13 @@ namespace CyneRex.FileManager
                     }
                     catch (global::Google.GoogleApiException error)
                     {
+                        tmp[info.Key] = info.Value;
                         GoogleSpreadsheetsDumpException?.Invoke(this, new GoogleAPIExceptionArgs(error, error.Message, null, false));
                         GoogleAPILogger.Instance.Debug(error, $"Error in Manager.DumpGoogleSheets Service: {error.ServiceName} Error:{error.Error} Message: {error.Message}");
                     }
                     catch (Exception error)
                     {
+                        tmp[info.Key] = info.Value;
                         GoogleSpreadsheetsDumpException?.Invoke(this, new GoogleAPIExceptionArgs(error, error.Message, null, false));
                         GoogleAPILogger.Instance.Debug(error, "Error in Manager.DumpGoogleSheets");
                     }
@@ -1748,6 +1752,7 @@ namespace CyneRex.FileManager
 
         public string GetCell(string path, int indexString, int numberColumn)
         {
+            using (FileSyncObjects.TableSyncer.HighLock())
             foreach (TableFileInfo tableFile in TableFiles.Where(t => t.File.Path.Equals(path)))
             {
                 int index = indexString;
@@ -1761,6 +1766,7 @@ namespace CyneRex.FileManager
 
         public void SetCell(string path, int index, int numberColumn, string item)
         {
+            using (FileSyncObjects.TableSyncer.HighLock())
             foreach (TableFileInfo tableFile in TableFiles.Where(listFile => listFile.File.Path.Equals(path)))
             {
                 int ind = index;
