@@ -21,7 +21,7 @@ namespace CyneRex.FileManager.Table
             var numbers = new List<int>();
             foreach (var part in (filter ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()))
             {
-                var dash = part.IndexOf('-', 1);
+                var dash = part.Length > 0 ? part.IndexOf('-', 1) : -1;
                 switch (part.ToLowerInvariant())
                 {
                     case "first":
