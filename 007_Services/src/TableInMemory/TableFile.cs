@@ -96,6 +96,7 @@ namespace CyneRex.FileManager.Table
                 catch (Exception ex)
                 {
                     _log.Debug(ex, CyneRex_FileManagerStringResources.ошибка_сохранения_файла);
+                    throw;
                 }
 
                 _log.Trace("### TableFile.SaveChanges Exit ###");
@@ -265,7 +266,12 @@ namespace CyneRex.FileManager.Table
             return new TableFile
             {
                 IsChanged = IsChanged,
-                File = File,
+                File = File.Select(t => new TableLine
+                    {
+                        Separator = t.Separator,
+                        SeparatorType = t.SeparatorType,
+                        Data = t.Data.Select(c => new TableColumn(c.Data, c.Separator, c.SeparatorType)).ToList()
+                    }).ToList(),
 
                 ColSeparator = ColSeparator,
                 RowSeparator = RowSeparator,
