@@ -890,7 +890,7 @@ namespace Global.Browser
                                         try
                                         {
                                             var seconds = Convert.ToInt32(arg.Substring("Max-Age=".Length));
-                                            if (seconds <= 0) continue;
+                                            if (seconds <= 0) { expiry = now.AddSeconds(-1); continue; }
                                             expiry = now.AddSeconds(seconds);
                                         }
                                         catch (Exception e)
