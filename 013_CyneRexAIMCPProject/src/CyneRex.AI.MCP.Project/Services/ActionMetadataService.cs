@@ -17,10 +17,9 @@ public class ActionMetadataService : IActionMetadataService
 
     public ActionCatalogDto LoadMetadata(CatalogTarget target)
     {
-        if (_cache.TryGetValue(target, out var hit)) return hit;
         lock (_lock)
         {
-            if (_cache.TryGetValue(target, out hit)) return hit;
+            if (_cache.TryGetValue(target, out var hit)) return hit;
             var dto = CatalogProjector.Project(Catalog.Instance.For(target));
             _cache[target] = dto;
             return dto;
