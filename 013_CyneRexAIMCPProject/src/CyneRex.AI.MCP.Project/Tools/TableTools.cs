@@ -277,11 +277,11 @@ public class TableTools
                 // Inspect the defaultItems property without consuming the element.
                 string? matrixFlattened = null;
                 if (element.ValueKind == JsonValueKind.Object &&
-                    element.TryGetProperty("defaultItems", out var diElement))
+                    TryGetPropertyIgnoreCase(element, "defaultItems", out var diElement))
                 {
                     if (diElement.ValueKind == JsonValueKind.Array)
                     {
-                        var sep = element.TryGetProperty("colSeparator", out var cs) && cs.ValueKind == JsonValueKind.String
+                        var sep = TryGetPropertyIgnoreCase(element, "colSeparator", out var cs) && cs.ValueKind == JsonValueKind.String
                             ? (cs.GetString() ?? ";")
                             : ";";
                         matrixFlattened = FlattenMatrix(diElement, sep);
@@ -344,6 +344,23 @@ public class TableTools
             }
         }
         return sb.ToString();
+    }
+
+    /// <summary>
+    /// Looks up a property on a JSON object by name, ignoring case.
+    /// </summary>
+    private static bool TryGetPropertyIgnoreCase(JsonElement obj, string name, out JsonElement value)
+    {
+        foreach (var prop in obj.EnumerateObject())
+        {
+            if (string.Equals(prop.Name, name, StringComparison.OrdinalIgnoreCase))
+            {
+                value = prop.Value;
+                return true;
+            }
+        }
+        value = default;
+        return false;
     }
 
     /// <summary>
