@@ -152,7 +152,7 @@ public static class ProjectGraphBuilder
             {
                 errorSet.Add(l.TargetActionId);
             }
-            else
+            else if (l.ActionId != null)
             {
                 List<string> nbrs;
                 if (!adj.TryGetValue(l.ActionId, out nbrs))
