@@ -11,6 +11,7 @@ public class OrchestratorKernelFactory : IKernelFactory
 {
     private readonly ILogger<OrchestratorKernelFactory> _logger;
     private readonly ConcurrentDictionary<string, SessionKernelInfo> _sessionKernels = new();
+    private readonly ConcurrentDictionary<string, string> _sessionTokens = new();
 
     private readonly OrchestratorEventLog _eventLog;
 
@@ -25,7 +26,8 @@ public class OrchestratorKernelFactory : IKernelFactory
     {
         // Check for existing kernel
         if (_sessionKernels.TryGetValue(sessionId, out var existing) &&
-            existing.ModelId == modelId && existing.ServerEndpoint == serverEndpoint)
+            existing.ModelId == modelId && existing.ServerEndpoint == serverEndpoint &&
+            _sessionTokens.TryGetValue(sessionId, out var existingToken) && existingToken == token)
         {
             return existing;
         }
@@ -57,11 +59,13 @@ public class OrchestratorKernelFactory : IKernelFactory
             ProgressHolder = progressHolder,
         };
         _sessionKernels[sessionId] = info;
+        _sessionTokens[sessionId] = token;
         return info;
     }
 
     public async Task DisposeSessionAsync(string sessionId)
     {
+        _sessionTokens.TryRemove(sessionId, out _);
         if (_sessionKernels.TryRemove(sessionId, out var info) && info.McpClients != null)
         {
             foreach (var client in info.McpClients)
