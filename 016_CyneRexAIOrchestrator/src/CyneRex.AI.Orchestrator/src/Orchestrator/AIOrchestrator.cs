@@ -137,9 +137,21 @@ namespace CyneRex.AI.Orchestrator
                     Temperature = temperature,
                 };
 
+                var turnStart = history.Count;
                 history.AddUserMessage(userMessage);
                 var chat = kernel.GetRequiredService<IChatCompletionService>();
-                var result = await chat.GetChatMessageContentAsync(history, settings, kernel, cts.Token).ConfigureAwait(false);
+                ChatMessageContent result;
+                try
+                {
+                    result = await chat.GetChatMessageContentAsync(history, settings, kernel, cts.Token).ConfigureAwait(false);
+                }
+                catch
+                {
+                    // Drop this turn's messages so the cached history stays consistent.
+                    while (history.Count > turnStart)
+                        history.RemoveAt(history.Count - 1);
+                    throw;
+                }
                 var reply = result.Content ?? string.Empty;
                 history.AddAssistantMessage(reply);
 
