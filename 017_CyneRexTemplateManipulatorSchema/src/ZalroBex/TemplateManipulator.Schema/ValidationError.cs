@@ -27,7 +27,7 @@ namespace CyneRex.TemplateManipulator.Schema.Validation
             ParameterName = parameterName;
             Code = code;
             Message = message ?? string.Empty;
-            Expected = expected;
+            Expected = expected ?? Array.Empty<string>();
             Got = got;
         }
     }
