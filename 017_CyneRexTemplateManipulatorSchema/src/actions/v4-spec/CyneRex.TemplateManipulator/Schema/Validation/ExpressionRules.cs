@@ -35,8 +35,8 @@ public static class ExpressionRules
         Match compare = FastPath.Match(expression);
         if (!compare.Success) return false;
 
-        string first = compare.Groups["first"].Value;
-        string second = compare.Groups["second"].Value;
+        string first = compare.Groups["first"].Value.Trim();
+        string second = compare.Groups["second"].Value.Trim();
 
         if (first == "Infinity" || second == "Infinity") return false;
 
