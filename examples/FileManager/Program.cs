@@ -65,6 +65,12 @@ internal static class Program
             Console.WriteLine($"google spreadsheet {url}: {reread.RowCount} rows, column A: {manager.GetDefaultItems(reread).Split(';')[0]}");
             return 0;
         }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine(e);
+            Environment.ExitCode = 1;
+            return 1;
+        }
         finally
         {
             manager.Dispose();
