@@ -73,7 +73,7 @@ namespace CyneRex.CommandCenter
         public HtmlElement GetByNumber(int number)
         {
             _errorDetected = false;
-            if (!IsVoid && ZpIds.Count > number)
+            if (!IsVoid && number >= 0 && ZpIds.Count > number)
                 return new HtmlElement(ZpIds[number], Address, Transfer, ZPConverter);
 
             _errorDetected = true;
@@ -96,7 +96,7 @@ namespace CyneRex.CommandCenter
             _errorDetected = false;
             if (!IsVoid && elements != null)
             {
-                for (var e = 0; e < elements.Count; e++)
+                for (int e = 0, count = elements.Count; e < count; e++)
                 {
                     ZpIds.Add(elements.GetByNumber(e).ZP_ID);
                 }
@@ -124,7 +124,7 @@ namespace CyneRex.CommandCenter
             _errorDetected = false;
             if (!IsVoid && element != null)
             {
-                if (ZpIds.Count > index)
+                if (index >= 0 && ZpIds.Count > index)
                     ZpIds.Insert(index, element.ZP_ID);
                 else
                     ZpIds.Add(element.ZP_ID);
@@ -138,7 +138,7 @@ namespace CyneRex.CommandCenter
             _errorDetected = false;
             if (!IsVoid && elements != null)
             {
-                if (ZpIds.Count > index)
+                if (index >= 0 && ZpIds.Count > index)
                     ZpIds.InsertRange(index, elements.ZpIds);
                 else
                     ZpIds.AddRange(elements.ZpIds);
@@ -157,7 +157,7 @@ namespace CyneRex.CommandCenter
                 if (elements != null)
                 {
                     ids.AddRange(elements.Select(element => element.ZP_ID));
-                    if (ZpIds.Count > index)
+                    if (index >= 0 && ZpIds.Count > index)
                         ZpIds.InsertRange(index, ids);
                     else
                         ZpIds.AddRange(ids);
@@ -170,7 +170,7 @@ namespace CyneRex.CommandCenter
         public void Remove(int index)
         {
             _errorDetected = false;
-            if (!IsVoid && ZpIds.Count > index)
+            if (!IsVoid && index >= 0 && ZpIds.Count > index)
             {
                 ZpIds.RemoveAt(index);
                 return;
