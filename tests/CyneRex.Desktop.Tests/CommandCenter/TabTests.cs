@@ -133,6 +133,9 @@ namespace CyneRex.Desktop.Tests.CommandCenter
                 Assert.Equal(main.ZP_ID, frame.ParentDocument.ZP_ID);
                 Assert.Equal(frame.ZP_ID, tab.GetDocumentByAddress("1").ZP_ID);
                 Assert.Equal(2, tab.AllDocuments.Count);
+                var documents = tab.AllDocuments;
+                documents.AddRange(documents);
+                Assert.Equal(4, documents.Count);
                 Assert.True(main.FindElementById("inner").IsVoid);
             }
         }

@@ -147,6 +147,16 @@ namespace CyneRex.Desktop.Tests.Cookies
             Assert.Equal(expected, items.Select(i => i.Host + "|" + i.Path + "|" + i.IsSecure).SingleOrDefault());
         }
 
+        [Fact]
+        public void A_set_cookie_header_with_max_age_zero_deletes_the_stored_cookie()
+        {
+            var container = new CookieContainerBase();
+            container.Add(container.Create("example.com", "/", "n", "1", Later));
+            container.Add(container.ParseHeaders(new[] { "Set-Cookie: n=1; Max-Age=0" }, "http://example.com/"));
+
+            Assert.Empty(container.Get("example.com"));
+        }
+
         [Theory]
         [InlineData("Expires=Wed, 01 Jan 2031 00:00:00 GMT")]
         [InlineData("Max-Age=3600; Expires=Thu, 01 Jan 1970 00:00:00 GMT")]

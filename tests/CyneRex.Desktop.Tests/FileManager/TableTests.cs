@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading;
+using CyneRex.FileManager.Table;
 using CyneRex.InterfacesLibrary.Enums.Table;
 using Xunit;
 
@@ -33,6 +34,10 @@ namespace CyneRex.Desktop.Tests.FileManager
             var memory = _f.Manager.MakeInMemoryTableFromFile(path, rowSeparator, rowType, colSeparator, colType);
             memory.DeleteRow(0);
             Assert.Equal(new[] { "d", "e", "f" }, memory.GetRow(0));
+            var copy = (TableFile)memory.Clone();
+            copy.SetCell(0, 0, "x");
+            Assert.Equal(new[] { "d", "e", "f" }, memory.GetRow(0));
+            Assert.Equal(new[] { "x", "e", "f" }, copy.GetRow(0));
             Assert.Equal(2, table.RowCount);
             _f.Manager.RemoveTempTableFile(path);
         }

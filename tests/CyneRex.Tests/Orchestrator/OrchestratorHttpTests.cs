@@ -58,11 +58,17 @@ public class OrchestratorHttpTests(OrchestratorFixture fx) : IClassFixture<Orche
     [Fact]
     public async Task Non_stream_chat_reports_the_llm_failure()
     {
-        var response = await fx.PostAsync("/agent/chat", fx.Request(Guid.NewGuid().ToString("N"), "hi", model: "no-such-model"));
+        var session = Guid.NewGuid().ToString("N");
+        var response = await fx.PostAsync("/agent/chat", fx.Request(session, "hi there", model: "no-such-model"));
         var body = await response.Content.ReadFromJsonAsync<JsonElement>();
 
         Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
         Assert.False(body.GetProperty("success").GetBoolean());
+
+        // The failed turn leaves nothing in the session's history: its next turn sends as much as a new session's.
+        var next = await fx.StreamAsync("/agent/chat/stream", fx.Request(session, "and now?"));
+        var fresh = await fx.StreamAsync("/agent/chat/stream", fx.Request(Guid.NewGuid().ToString("N"), "and now?"));
+        Assert.Equal(InputTokens(fresh), InputTokens(next));
     }
 
     [Fact]
@@ -77,9 +83,11 @@ public class OrchestratorHttpTests(OrchestratorFixture fx) : IClassFixture<Orche
         var seeded = await fx.StreamAsync("/agent/chat/stream", request);
         var plain = await fx.StreamAsync("/agent/chat/stream", fx.Request(Guid.NewGuid().ToString("N"), "and now?"));
 
-        long InputTokens(List<JsonElement> lines) => lines.Single(l => l.GetProperty("stage").GetString() == "usage").GetProperty("inputTokens").GetInt64();
         Assert.Equal(InputTokens(plain) + 11, InputTokens(seeded));
     }
+
+    private static long InputTokens(List<JsonElement> lines) =>
+        lines.Single(l => l.GetProperty("stage").GetString() == "usage").GetProperty("inputTokens").GetInt64();
 
     [Fact]
     public async Task A_turn_whose_mcp_server_is_down_leaves_the_next_turn_working()
