@@ -12,15 +12,8 @@ namespace CyneRex.TemplateManipulator.V4
         ZDroidRealPhone = 3,
 
         Zennoposter = Desktop,
-        Project = Desktop,
-        Start = Desktop,
-        InstanceBrowser = Desktop,
         Droid = ZDroid,
-        Pc = ZDroid,
-        Template = ZDroid,
-        Regular = ZDroid,
         Emulator = ZDroidEmulator,
-        Subtype = ZDroidEmulator,
         RealPhone = ZDroidRealPhone,
         DroidRealPhone = ZDroidRealPhone,
     }

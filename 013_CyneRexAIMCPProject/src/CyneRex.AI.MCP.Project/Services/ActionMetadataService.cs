@@ -13,7 +13,7 @@ public class ActionMetadataService : IActionMetadataService
     private static readonly object _lock = new();
 
     public ActionCatalogDto LoadMetadata()
-        => LoadMetadata(CatalogTarget.Project);
+        => LoadMetadata(CatalogTarget.Desktop);
 
     public ActionCatalogDto LoadMetadata(CatalogTarget target)
     {

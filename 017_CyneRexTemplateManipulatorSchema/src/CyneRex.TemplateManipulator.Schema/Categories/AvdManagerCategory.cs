@@ -12,7 +12,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
         public static ActionCategory Build()
         {
             return Category.Define(ActionAvailableTypeV4.AvdManager)
-                .Targets(CatalogTarget.Regular)
+                .Targets(CatalogTarget.ZDroid)
                 .Title("Device Manager")
                 .Summary("ZDroid-only: create / start / stop / select / configure Android devices. "
                     + "Emulator devices can be stopped or started; RealPhone devices are always running. "

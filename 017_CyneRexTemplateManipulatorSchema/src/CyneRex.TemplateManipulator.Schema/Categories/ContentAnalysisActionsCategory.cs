@@ -19,7 +19,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
 
         private static void BuildArticleExtraction(ActionTypeBuilder a) => a.Variant(ContentAnalysisActionTypeV4.Details,
             "Extract main article content from the current page.",
-            v => v.Targets(CatalogTarget.InstanceBrowser)
+            v => v.Targets(CatalogTarget.Desktop)
                   .Param(ActionContentAnalysisParametersTypeV4.TabSelectorType, p => p.OfKind(ParameterKind.Enum).Required().Values<TabSelectorTypeV4>().Description("How to select the tab."))
                   .Param(ActionContentAnalysisParametersTypeV4.TabSelectorTypeValue, p => p.OfKind(ParameterKind.String)
                       .RequiredWhen(ActionContentAnalysisParametersTypeV4.TabSelectorType, TabSelectorTypeV4.TabName, TabSelectorTypeV4.TabIndex)

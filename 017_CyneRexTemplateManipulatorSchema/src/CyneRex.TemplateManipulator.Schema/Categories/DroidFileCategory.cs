@@ -9,7 +9,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories;
 public static class DroidFileCategory
 {
     public static ActionCategory Build() => Category.Define(ActionAvailableTypeV4.DroidFile)
-        .Targets(CatalogTarget.Pc)
+        .Targets(CatalogTarget.ZDroid)
         .Title("Droid file")
         .Summary("ZDroid-only: push / pull files between PC and the device.")
         .Action<FileActionTypeDroid>(FileActionTypeDroid.Push, "Push file — copy a file from PC to the Android device.", BuildPush)

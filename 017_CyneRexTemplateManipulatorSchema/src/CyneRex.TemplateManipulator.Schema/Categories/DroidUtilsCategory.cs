@@ -11,7 +11,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
     {
         public static ActionCategory Build() =>
             Category.Define(ActionAvailableTypeV4.Utils)
-                .Targets(CatalogTarget.Template)
+                .Targets(CatalogTarget.ZDroid)
                 .Title(R.Res("Droid utils"))
                 .Summary(R.Res("ZDroid-only: device utility actions (install / uninstall / shell / clipboard / cookies / accounts / SQLite / Frida / URL navigation / etc.). IMPORTANT: use OpenUrl to navigate to URLs — do NOT use WebBrowser|CMD_NAVIGATE in ZDroid projects."))
 
@@ -102,7 +102,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
         private static void BuildResetGoogleAdvertId(ActionTypeBuilder a) =>
             a.Variant(UtilsActionTypeDroid.ResetGoogleAdvertId, R.Res("Reset Google Advertising ID. Real parameter array: []."), v =>
             {
-                v.Targets(CatalogTarget.Subtype);
+                v.Targets(CatalogTarget.ZDroidEmulator);
             });
 
         private static void BuildSetBuildProp(ActionTypeBuilder a) =>

@@ -11,7 +11,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
     {
         public static ActionCategory Build() => Define(ActionAvailableTypeV4.Emulation)
             .Title("Emulation").Summary("Mouse / keyboard input emulation, image-based clicks, and natural pageview simulation.")
-            .Targets(new CatalogTarget[1])
+            .Targets(CatalogTarget.Desktop)
             .Action<EmulationActionTypeV4>(EmulationActionTypeV4.Mouse, "Mouse — emulate mouse click / move at coordinates.", BuildMouseClick)
             .Action<EmulationActionTypeV4>(EmulationActionTypeV4.Keyboard, "Keyboard — emulate keyboard typing.", BuildKeyboard)
             .Action<EmulationActionTypeV4>(EmulationActionTypeV4.ImageClick, "Image click — emulate a click at the location matching a reference image.", BuildImageClick)

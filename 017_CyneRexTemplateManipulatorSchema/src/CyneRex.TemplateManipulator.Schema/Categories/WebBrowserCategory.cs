@@ -36,7 +36,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
             return Category.Define(CyneRex.TemplateManipulator.V4.Enums.ActionAvailableTypeV4.WebBrowser)
                 .Title("Web browser")
                 .Summary("Tabs, navigation, DOM/source/text/URL extraction, browser settings, cookies, extensions, and user-action waits.")
-                .Targets(CatalogTarget.Start)
+                .Targets(CatalogTarget.Desktop)
                 .Action<WebBrowserTabActionTypeV4>(WebBrowserTabActionTypeV4.GoTo, "Go to page — navigate the selected tab to a URL.", BuildNavigate)
                 .Action<WebBrowserTabManagementActionTypeV4>(WebBrowserTabManagementActionTypeV4.TabControl, "Tab control — open, close, or activate browser tabs.", BuildTabControl)
                 .Action<WebBrowserDataActionTypeV4>(WebBrowserDataActionTypeV4.NeedDOM, "Page data — extract DOM HTML, source HTML, text, or URL with optional regex.", BuildData)

@@ -52,7 +52,7 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
 
         public static ActionCategory Build() => Category
             .Define(ActionAvailableTypeV4.Integration)
-            .Targets(CatalogTarget.Project)
+            .Targets(CatalogTarget.Desktop)
             .Title("ZenvalorBrowser integration")
             .Summary("Manage ZenvalorBrowser profiles and instances from a project: list, create, delete, start, stop. " +
                      "(Browser start with a ZenvalorBrowser profile is in WebBrowser/CMD_STARTINSTANCE.)")
