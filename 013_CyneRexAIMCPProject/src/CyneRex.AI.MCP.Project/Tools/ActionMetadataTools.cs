@@ -1075,7 +1075,7 @@ public class ActionMetadataTools
             code = "UNKNOWN_CREATION_TAG",
             message = $"creationTag/optionTag pair ('{creationTag}' / '{optionTag}') is not declared in the catalog.",
             expected = (string[]?)null,
-            got = (string?)creationTag + "|" + optionTag,
+            got = creationTag + "|" + optionTag,
           },
         },
       }), null);
@@ -1095,7 +1095,7 @@ public class ActionMetadataTools
               code = "ACTION_HIDDEN",
               message = lookup.Type.HiddenReason,
               expected = (string[]?)null,
-              got = (string?)creationTag + "|" + optionTag,
+              got = creationTag + "|" + optionTag,
             },
           },
         }), null);
