@@ -923,17 +923,7 @@ public class ActionMetadataTools
       return McpToolResponse.Ok(new { items = result.Items });
     };
 
-    return Invoke(toolName, action, $"count={parsed_count(links)}");
-  }
-
-  private static int parsed_count(string raw)
-  {
-    try
-    {
-      using var doc = System.Text.Json.JsonDocument.Parse(raw);
-      return doc.RootElement.ValueKind == System.Text.Json.JsonValueKind.Array ? doc.RootElement.GetArrayLength() : 0;
-    }
-    catch { return 0; }
+    return Invoke(toolName, action, $"count={CountOrZero(links)}");
   }
 
   /// <summary>
