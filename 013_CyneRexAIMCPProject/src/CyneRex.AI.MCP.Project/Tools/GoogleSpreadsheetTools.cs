@@ -185,24 +185,24 @@ public class GoogleSpreadsheetTools
     private McpToolResponse Invoke(string toolName, Func<McpToolResponse> action, string? parameters = null)
     {
         _logger.LogInformation("[McpTool] {ToolName} invoked{Params}", toolName, parameters != null ? $" with: {parameters}" : "");
-        var round = Stopwatch.StartNew();
+        var stopwatch = Stopwatch.StartNew();
         try
         {
             var response = action();
-            round.Stop();
+            stopwatch.Stop();
             var bodySize = response.Body?.ToString()?.Length ?? 0;
             if (response.Success)
                 _logger.LogInformation("[McpTool] {ToolName} completed in {ElapsedMs}ms, response body size: {BodySize} chars",
-                    toolName, round.ElapsedMilliseconds, bodySize);
+                    toolName, stopwatch.ElapsedMilliseconds, bodySize);
             else
                 _logger.LogWarning("[McpTool] {ToolName} returned failure in {ElapsedMs}ms: {Error}",
-                    toolName, round.ElapsedMilliseconds, response.Error);
+                    toolName, stopwatch.ElapsedMilliseconds, response.Error);
             return response;
         }
         catch (System.Exception ex)
         {
-            round.Stop();
-            _logger.LogError(ex, "[McpTool] {ToolName} FAILED after {ElapsedMs}ms", toolName, round.ElapsedMilliseconds);
+            stopwatch.Stop();
+            _logger.LogError(ex, "[McpTool] {ToolName} FAILED after {ElapsedMs}ms", toolName, stopwatch.ElapsedMilliseconds);
             return McpToolResponse.Fail(ex.Message);
         }
     }
