@@ -218,8 +218,7 @@ public class TableTools
             string[] parsedValues;
             try
             {
-                var array = JsonSerializer.Deserialize<string[]>(values);
-                parsedValues = array ?? [];
+                parsedValues = JsonSerializer.Deserialize<string[]>(values) ?? [];
             }
             catch (JsonException ex)
             {
