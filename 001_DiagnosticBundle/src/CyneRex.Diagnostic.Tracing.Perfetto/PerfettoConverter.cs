@@ -130,7 +130,7 @@ namespace CyneRex.Diagnostic.Tracing.Perfetto
         public void WriteFile(string path)
         {
             var events = new List<object>();
-            events.AddRange(_processes.Where(p => p.Value != null).Select(p => (object)new { name = "process_name", ph = "M", pid = p.Key, args = new { name = p.Value } }));
+            events.AddRange(_processes.Where(p => p.Value != null).Select(p => new { name = "process_name", ph = "M", pid = p.Key, args = new { name = p.Value } }));
             events.AddRange(_events);
 
             var byId = new Dictionary<string, SpanRecord>();
