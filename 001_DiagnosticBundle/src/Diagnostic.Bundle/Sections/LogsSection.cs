@@ -71,9 +71,9 @@ namespace Diagnostic.Bundle
                 return Directory.Exists(ctx.Request.LogsDirectory) ? ctx.Request.LogsDirectory : null;
             }
 
-            string input = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
+            string applicationLogs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
 
-            return Directory.Exists(input) ? input : null;
+            return Directory.Exists(applicationLogs) ? applicationLogs : null;
         }
     }
 }
