@@ -450,8 +450,7 @@ namespace CyneRex.FileManager.Table
                     out1.Sort();
                     for (var j = out1.Count - 1; j >= 0; j--)
                     {
-                        var i = out1[j];
-                        DeleteRow(i);
+                        DeleteRow(out1[j]);
                     }
                 }
 
@@ -512,9 +511,7 @@ namespace CyneRex.FileManager.Table
                         return true;
                     }
 
-                    var ser = RowSeparatorType;
-
-                    switch (ser)
+                    switch (RowSeparatorType)
                     {
                         case SeparatorType.String:
                         {

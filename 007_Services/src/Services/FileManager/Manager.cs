@@ -1200,8 +1200,6 @@ namespace CyneRex.FileManager
                 string spreadSheetId = GoogleAPI.Utils.GetSpreadsheetID(url);
                 int? sheetId = GoogleAPI.Utils.GetSheetID(url);
 
-                var GoogleSpreadsheetsVersions = Instance.GoogleSpreadsheetsVersions;
-
                 GoogleAPILogger.Instance.Trace($"ssId: {spreadSheetId}, sId:{sheetId}");
 
                 if (sheetId == null)
@@ -1755,10 +1753,9 @@ namespace CyneRex.FileManager
             using (FileSyncObjects.TableSyncer.HighLock())
             foreach (TableFileInfo tableFile in TableFiles.Where(t => t.File.Path.Equals(path)))
             {
-                int index = indexString;
-                if (tableFile.File.RowCount > index && tableFile.File.GetRow(index).Count() > numberColumn)
+                if (tableFile.File.RowCount > indexString && tableFile.File.GetRow(indexString).Count() > numberColumn)
                 {
-                    return tableFile.File.GetCell(numberColumn, index);
+                    return tableFile.File.GetCell(numberColumn, indexString);
                 }
             }
             return string.Empty;
@@ -1769,10 +1766,9 @@ namespace CyneRex.FileManager
             using (FileSyncObjects.TableSyncer.HighLock())
             foreach (TableFileInfo tableFile in TableFiles.Where(listFile => listFile.File.Path.Equals(path)))
             {
-                int ind = index;
-                if (tableFile.File.RowCount > ind && tableFile.File.GetRow(ind).Count() > numberColumn)
+                if (tableFile.File.RowCount > index && tableFile.File.GetRow(index).Count() > numberColumn)
                 {
-                    tableFile.File.SetCell(numberColumn, ind, item);
+                    tableFile.File.SetCell(numberColumn, index, item);
                 }
             }
         }
