@@ -438,19 +438,19 @@ namespace CyneRex.FileManager.Table
         public override IEnumerable<IEnumerable<string>> GetItems(string filter, bool removeItems = false)
         {
             var waitingNumbers = ElementsFromCollection.NumbersOfElementCollection(RowCount, filter);
-            var out1 = new List<int>();
+            var rowsToRemove = new List<int>();
             if (waitingNumbers.Length != 0 && waitingNumbers.Any(o => o >= 0 && o < RowCount))
             {
                 var res = new List<IEnumerable<string>>();
                 foreach (var i in waitingNumbers) res.Add(GetRow(i).ToList());
-                out1.AddRange(waitingNumbers);
+                rowsToRemove.AddRange(waitingNumbers);
 
                 if (removeItems)
                 {
-                    out1.Sort();
-                    for (var j = out1.Count - 1; j >= 0; j--)
+                    rowsToRemove.Sort();
+                    for (var j = rowsToRemove.Count - 1; j >= 0; j--)
                     {
-                        DeleteRow(out1[j]);
+                        DeleteRow(rowsToRemove[j]);
                     }
                 }
 
