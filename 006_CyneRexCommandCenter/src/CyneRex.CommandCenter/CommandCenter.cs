@@ -692,10 +692,10 @@ public class ZPConverter : MarshalByRefObject
                 return null;
             }
             errorDetected = false;
-            ScrollData extension = JsonConvert.DeserializeObject<ScrollData>(str);
-            if (extension != null)
+            ScrollData scrollData = JsonConvert.DeserializeObject<ScrollData>(str);
+            if (scrollData != null)
             {
-                return extension;
+                return scrollData;
             }
             errorDetected = true;
             return null;
@@ -956,10 +956,10 @@ internal class ZPEmptyConverter : ZPConverter
             {
                 return null;
             }
-            ScrollData extension = JsonConvert.DeserializeObject<ScrollData>(str);
-            if (extension != null)
+            ScrollData scrollData = JsonConvert.DeserializeObject<ScrollData>(str);
+            if (scrollData != null)
             {
-                return extension;
+                return scrollData;
             }
         }
         catch { return null; }

@@ -198,8 +198,8 @@ namespace CyneRex.CommandCenter
                 var command = CommandTransfer.CreateMessage(Address,
                     "EC_AttributesToString", new[] { "ids", IdsToString(),
                     "attrName", attrName });
-                var msg = Transfer.SendMessageWait(command, out var dodec);
-                return ZPConverter.ConvertToString(msg, Transfer, dodec, out _errorDetected);
+                var msg = Transfer.SendMessageWait(command, out var transferError);
+                return ZPConverter.ConvertToString(msg, Transfer, transferError, out _errorDetected);
             }
             _errorDetected = true;
             return string.Empty;
@@ -213,8 +213,8 @@ namespace CyneRex.CommandCenter
                 var command = CommandTransfer.CreateMessage(Address,
                     "EC_AttributesToString_WhisDelemiter", new[] { "ids", IdsToString(),
                     "attrName", attrName, "delemiter", delemiter }, null);
-                var msg = Transfer.SendMessageWait(command, out var dodec);
-                return ZPConverter.ConvertToString(msg, Transfer, dodec, out _errorDetected);
+                var msg = Transfer.SendMessageWait(command, out var transferError);
+                return ZPConverter.ConvertToString(msg, Transfer, transferError, out _errorDetected);
             }
             _errorDetected = true;
             return string.Empty;
