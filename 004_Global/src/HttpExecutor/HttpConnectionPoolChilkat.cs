@@ -148,15 +148,15 @@ namespace HttpExecutor
                     }
                 }
 
-                var emptyThreadId = CreateNewHttpObject(threadId, Guid.NewGuid().ToString());
-                emptyThreadId.SetIsBusy(true);
-                List<string> emptyThreadKeys = _threadConnections.GetOrAdd(threadId, new List<string>());
-                lock (emptyThreadKeys)
+                var newConnection = CreateNewHttpObject(threadId, Guid.NewGuid().ToString());
+                newConnection.SetIsBusy(true);
+                List<string> threadKeys = _threadConnections.GetOrAdd(threadId, new List<string>());
+                lock (threadKeys)
                 {
-                    emptyThreadKeys.Add(emptyThreadId.GetKey());
+                    threadKeys.Add(newConnection.GetKey());
                 }
-                RegisterHttpObject(emptyThreadId);
-                return emptyThreadId;
+                RegisterHttpObject(newConnection);
+                return newConnection;
             }
             catch (Exception ex)
             {

@@ -134,9 +134,9 @@ namespace HttpExecutor
                     }
                 }
 
-                var response2 = response == null ? null : new HttpExecutor.Models.TlsClientModels.CustomHttpResponse(response, payload.IsByteResponse);
+                var customResponse = response == null ? null : new HttpExecutor.Models.TlsClientModels.CustomHttpResponse(response, payload.IsByteResponse);
                 if (response != null) response.Body = null;
-                return response2;
+                return customResponse;
             }
 
             /// <summary>

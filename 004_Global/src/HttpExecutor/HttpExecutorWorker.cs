@@ -48,10 +48,10 @@ namespace HttpExecutor
             ServiceHost serviceHost = null;
             
             LocalThreadId = ourId;
-            var woId = new[] { new Uri($"net.pipe://localhost/worker_{hostPid}_{ourId}") };
-            var wo = new HostInfo
+            var hostAddresses = new[] { new Uri($"net.pipe://localhost/worker_{hostPid}_{ourId}") };
+            var hostInfo = new HostInfo
             {
-                HostAdresses = woId,
+                HostAdresses = hostAddresses,
 
                 HostType = typeof(HttpExecutorWorker),
                 HostObj = this,
@@ -65,9 +65,9 @@ namespace HttpExecutor
                 OverrideBufferSize = int.MaxValue
             };
 
-            connectUrl = $"{woId.FirstOrDefault()}/{wo.EndPointAdresses.First()}";
+            connectUrl = $"{hostAddresses.FirstOrDefault()}/{hostInfo.EndPointAdresses.First()}";
 
-            if (WcfHelper.CreateHost(ref serviceHost, wo))
+            if (WcfHelper.CreateHost(ref serviceHost, hostInfo))
                 this.serviceHost = serviceHost;
             else
             {

@@ -6,21 +6,21 @@ namespace HttpExecutor.Models.TlsClientModels
 {
     public sealed class CustomHttpHeaders : IEnumerable<KeyValuePair<string, IEnumerable<string>>>
     {
-        private readonly Dictionary<string, string[]> instance;
+        private readonly Dictionary<string, string[]> headers;
 
         public CustomHttpHeaders(Dictionary<string, string[]> headers)
         {
-            this.instance = headers ?? new Dictionary<string, string[]>();
+            this.headers = headers ?? new Dictionary<string, string[]>();
         }
 
         public int Count()
         {
-            return instance.Count;
+            return headers.Count;
         }
 
         public IEnumerator<KeyValuePair<string, IEnumerable<string>>> GetEnumerator()
         {
-            return instance.Select(a => new KeyValuePair<string, IEnumerable<string>>(a.Key, a.Value)).GetEnumerator();
+            return headers.Select(a => new KeyValuePair<string, IEnumerable<string>>(a.Key, a.Value)).GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
