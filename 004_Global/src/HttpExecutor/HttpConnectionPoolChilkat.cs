@@ -409,9 +409,9 @@ namespace HttpExecutor
         /// </summary>
         private void ReadSettings()
         {
-            _useHttpConnectionPool = (bool) Settings.ReadSetting<bool>(Folder.Network, SubFolder.Proxy, HttpExecSetting.NetworkHttpConnectionPool, true, false);
-            _maxConnectionLifetimeSeconds = (int) Settings.ReadSetting<int>(Folder.Network, SubFolder.Proxy, HttpExecSetting.NetworkHttpConnectionMaxConnectionLifetimeSeconds, 120, false);
-            int maxPoolSize = (int) Settings.ReadSetting<int>(Folder.Network, SubFolder.Proxy, HttpExecSetting.NetworkHttpConnectionMaxPoolSize, 2000, false);
+            _useHttpConnectionPool = Settings.ReadSetting<bool>(Folder.Network, SubFolder.Proxy, HttpExecSetting.NetworkHttpConnectionPool, true, false);
+            _maxConnectionLifetimeSeconds = Settings.ReadSetting<int>(Folder.Network, SubFolder.Proxy, HttpExecSetting.NetworkHttpConnectionMaxConnectionLifetimeSeconds, 120, false);
+            int maxPoolSize = Settings.ReadSetting<int>(Folder.Network, SubFolder.Proxy, HttpExecSetting.NetworkHttpConnectionMaxPoolSize, 2000, false);
             _maxPoolSize = Math.Max(maxPoolSize, 250);
         }
     }
