@@ -362,7 +362,7 @@ namespace HttpExecutor
         {
             try
             {
-                long thresholdTicks = DateTime.Now.Ticks - _maxConnectionLifetimeSeconds * 10000000L;
+                long thresholdTicks = DateTime.Now.Ticks - _maxConnectionLifetimeSeconds * TimeSpan.TicksPerSecond;
                 lock (_lockObject)
                 {
                     List<HttpConnectionObject> expired = _pool.Values.Where(conn => !conn.IsBusy() && conn.GetLastUse() < thresholdTicks).ToList();
