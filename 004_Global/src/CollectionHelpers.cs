@@ -15,8 +15,7 @@ static class CollectionHelpers
     internal static T FirstOrDefaultSafe<T>(T[] source)
     {
         if (source == null) throw new ArgumentNullException();
-        T[] items = source;
-        return items.Length > 0 ? items[0] : default(T);
+        return source.Length > 0 ? source[0] : default(T);
     }
 
     /// <summary>

@@ -295,10 +295,7 @@ namespace HttpExecutor
         /// </summary>
         private HttpConnectionObject CreateNewHttpObject(int threadId, string key)
         {
-            Http http = new Http();
-            DateTime now = DateTime.Now;
-            var httpConnectionObject = new HttpConnectionObject(http, now.Ticks, threadId, key);
-            return httpConnectionObject;
+            return new HttpConnectionObject(new Http(), DateTime.Now.Ticks, threadId, key);
         }
 
         /// <summary>

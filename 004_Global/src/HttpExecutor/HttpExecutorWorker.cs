@@ -138,9 +138,8 @@ namespace HttpExecutor
 
         public (uint, bool) GetStatus()
         {
-            var freeSspace = this.LocalThreadId;
             var hasJobs = Interlocked.Read(ref partialAllocations) > 100 * 1000;
-            return (freeSspace, hasJobs);
+            return (LocalThreadId, hasJobs);
         }
 
         public uint DownloadDirectly(ParseData data, Guid guid, 
