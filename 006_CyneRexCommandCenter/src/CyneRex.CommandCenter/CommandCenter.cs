@@ -818,8 +818,7 @@ internal class ZPEmptyConverter : ZPConverter
             var result = new List<EmptyInstance>();
             foreach (var item in parts)
             {
-                var instance = new EmptyInstance();
-                result.Add(instance);
+                result.Add(new EmptyInstance());
             }
             return result.ToArray();
         }

@@ -1064,8 +1064,7 @@ namespace CyneRex.CommandCenter
 
         try
         {
-          var result = Global.CyneRex.Json.JsonConvert.DeserializeObject<Tuple<string, List<string>, int>>(message).Item2;
-          return result;
+          return Global.CyneRex.Json.JsonConvert.DeserializeObject<Tuple<string, List<string>, int>>(message).Item2;
         }
         catch
         {
@@ -1094,8 +1093,7 @@ namespace CyneRex.CommandCenter
 
         try
         {
-          var result = Global.CyneRex.Json.JsonConvert.DeserializeObject<Tuple<string, List<string>, int>>(message).Item2;
-          return result;
+          return Global.CyneRex.Json.JsonConvert.DeserializeObject<Tuple<string, List<string>, int>>(message).Item2;
         }
         catch
         {
