@@ -842,10 +842,9 @@ namespace Global.Browser
             try
             {
                 var now = DateTime.Now;
-                var regex = SetCookieHeaderRegex;
                 foreach (var header in headers)
                 {
-                    var match = regex.Match(header);
+                    var match = SetCookieHeaderRegex.Match(header);
                     if(match.Success)
                     {
                         var domain = String.Empty;
