@@ -85,7 +85,7 @@ namespace CyneRex.Communication
 
         private static NetNamedPipeBinding CreateBinding(int bufferSize)
         {
-            var binding = new NetNamedPipeBinding()
+            return new NetNamedPipeBinding()
             {
                 MaxConnections = 200,
                 MaxBufferSize = bufferSize,
@@ -102,7 +102,6 @@ namespace CyneRex.Communication
                 ReceiveTimeout = new TimeSpan(48, 20, 0),
                 SendTimeout = new TimeSpan(0, 0, GetConnectTimeoutSec())
             };
-            return binding;
         }
         private static int GetBufferSize() =>
             GlobalSettings.Settings.ReadSetting<int>(
