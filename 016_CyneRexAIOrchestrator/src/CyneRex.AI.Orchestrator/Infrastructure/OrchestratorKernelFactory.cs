@@ -11,7 +11,6 @@ public class OrchestratorKernelFactory : IKernelFactory
 {
     private readonly ILogger<OrchestratorKernelFactory> _logger;
     private readonly ConcurrentDictionary<string, SessionKernelInfo> _sessionKernels = new();
-    private readonly ConcurrentDictionary<string, string> _sessionTokens = new();
 
     private readonly OrchestratorEventLog _eventLog;
 
@@ -26,8 +25,7 @@ public class OrchestratorKernelFactory : IKernelFactory
     {
         // Check for existing kernel
         if (_sessionKernels.TryGetValue(sessionId, out var existing) &&
-            existing.ModelId == modelId && existing.ServerEndpoint == serverEndpoint &&
-            _sessionTokens.TryGetValue(sessionId, out var existingToken) && existingToken == token)
+            existing.ModelId == modelId && existing.ServerEndpoint == serverEndpoint && existing.Token == token)
         {
             return existing;
         }
@@ -56,16 +54,15 @@ public class OrchestratorKernelFactory : IKernelFactory
             Kernel = kernel,
             ModelId = modelId,
             ServerEndpoint = serverEndpoint,
+            Token = token,
             ProgressHolder = progressHolder,
         };
         _sessionKernels[sessionId] = info;
-        _sessionTokens[sessionId] = token;
         return info;
     }
 
     public async Task DisposeSessionAsync(string sessionId)
     {
-        _sessionTokens.TryRemove(sessionId, out _);
         if (_sessionKernels.TryRemove(sessionId, out var info) && info.McpClients != null)
         {
             foreach (var client in info.McpClients)

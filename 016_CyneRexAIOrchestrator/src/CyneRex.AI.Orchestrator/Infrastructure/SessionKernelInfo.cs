@@ -21,6 +21,9 @@ public sealed class SessionKernelInfo
     /// <summary>LLM provider endpoint cached at session creation.</summary>
     public required string ServerEndpoint { get; init; }
 
+    /// <summary>API key the kernel was built with.</summary>
+    public required string Token { get; init; }
+
     /// <summary>
     /// Per-session progress-channel slot the kernel filter writes to.
     /// </summary>
