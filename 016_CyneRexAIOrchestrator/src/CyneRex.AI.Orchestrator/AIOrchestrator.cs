@@ -148,8 +148,7 @@ namespace CyneRex.AI.Orchestrator
                 catch
                 {
                     // Drop this turn's messages so the cached history stays consistent.
-                    while (history.Count > turnStart)
-                        history.RemoveAt(history.Count - 1);
+                    history.RemoveRange(turnStart, history.Count - turnStart);
                     throw;
                 }
                 var reply = result.Content ?? string.Empty;
