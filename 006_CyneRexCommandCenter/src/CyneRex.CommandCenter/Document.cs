@@ -1081,7 +1081,7 @@ namespace CyneRex.CommandCenter
     {
       if (sourceType == SourceType.Mshtml)
       {
-        return ZenvalorPoster.Parser.ParseByXpath(ParentTab, sourceType, cssSelector, attribute, onlyVisible, false);
+        return ZenvalorPoster.Parser.ParseByCssSelector(ParentTab, sourceType, cssSelector, attribute, onlyVisible, false);
       }
 
       _errorDetected = false;

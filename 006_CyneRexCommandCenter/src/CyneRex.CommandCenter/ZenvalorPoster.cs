@@ -35,7 +35,7 @@ namespace CyneRex.CommandCenter
 		}
 
 		/// <summary>
-		/// Parses a tab's page in this process (the MSHTML parser of the Windows program; here HtmlAgilityPack over the tab's DOM text).
+		/// Parses a tab's page in this process (the MSHTML parser of the Windows program; here HtmlAgilityPack and AngleSharp over the tab's DOM text).
 		/// </summary>
 		public static class Parser
 		{
@@ -48,6 +48,13 @@ namespace CyneRex.CommandCenter
 				if (nodes == null)
 					return new List<string>();
 				return nodes.Select(node => string.IsNullOrEmpty(attribute) ? node.InnerText : node.GetAttributeValue(attribute, string.Empty)).ToList();
+			}
+
+			/// <returns>The value of <paramref name="attribute"/> of each element that <paramref name="cssSelector"/> selects, or its text when no attribute is named.</returns>
+			public static IEnumerable<string> ParseByCssSelector(Tab tab, SourceType sourceType, string cssSelector, string attribute, bool onlyVisible, bool recursive)
+			{
+				var document = new AngleSharp.Html.Parser.HtmlParser().ParseDocument(tab.DomText);
+				return document.QuerySelectorAll(cssSelector).Select(element => string.IsNullOrEmpty(attribute) ? element.TextContent : element.GetAttribute(attribute) ?? string.Empty).ToList();
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using CyneRex.InterfacesLibrary.Enums.Parser;
 using Xunit;
 
 namespace CyneRex.Desktop.Tests.CommandCenter
@@ -46,6 +47,7 @@ namespace CyneRex.Desktop.Tests.CommandCenter
                 Assert.Equal("Second", tab.QuerySelector("div.item.special").InnerText);
                 Assert.Equal("c", tab.QuerySelector("form > input[type=checkbox]").Id);
                 Assert.Equal("next", tab.QuerySelector("button ~ a[href$='.html']").Id);
+                Assert.Equal(new[] { "Second" }, tab.MainDocument.ParseByCssSelector(SourceType.Mshtml, "div.item.special", null, false));
 
                 var missing = tab.FindElementById("none");
                 Assert.True(missing.IsVoid);
