@@ -22,6 +22,7 @@ public class ParameterValidatorTests
     [InlineData("action|WebBrowser|WB_SETTINGS_NONE", "CmdSetCertificate", "INVALID_FORMAT", "String=client.pfx")]
     [InlineData("action|AI|AIAgent", "AIAgent", "REQUIRED", "Parameters=m", "Query=q", "MaxTokens=10", "Temperature=1", ">OutputVariable=")]
     [InlineData("action|Db|Query", "Query", "REQUIRED_WHEN", "Query=select 1", "ResultPath=List", ">OutputVariable=v")]
+    [InlineData("action|Mail|Receive", "Receive", null, "Email=a@b.c", "Password=p", "ProtocolType=IMAP", "ManualSetting=true", "SearchTimeout=5;30;120", "ParserRegExp=confirm", "ContentType=TEXT")]
     public void Validate_ReportsEachErrorCode(string creationTag, string optionTag, string expectedCode, params string[] values)
     {
         var lookup = SchemaCatalog.Instance.Lookup(creationTag, optionTag);

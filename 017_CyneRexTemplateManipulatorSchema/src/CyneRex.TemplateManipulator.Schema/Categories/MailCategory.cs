@@ -62,13 +62,13 @@ namespace CyneRex.TemplateManipulator.Schema.Categories
                         .OfKind(ParameterKind.String)
                         .Description("IMAP folders to scan, delimited by the literal string '$$$$$1$$$$$'. Default INBOX. Do NOT use commas.")
                         .Example("INBOX$$$$$1$$$$$Spam"))
-                    .Param(ActionMailParametersTypeV4.ParserProfile, p => p
+                    .Param(ActionMailParametersTypeV4.ParserRegExp, p => p
                         .OfKind(ParameterKind.Regex).Required()
                         .Description("Regex to identify the target message (matched against subject/from). Example finds messages whose subject contains 'confirm'.")
                         .Example("confirm"))
-                    .Param(ActionMailParametersTypeV4.ParserRegExp, p => p
+                    .Param(ActionMailParametersTypeV4.ParserProfile, p => p
                         .OfKind(ParameterKind.String)
-                        .Description("Body-parser regex profile — list of 4-field records joined by the '$$$$$1$$$$$' delimiter. Within each 4-tuple: <name>$$$$$1$$$$$<regex>$$$$$1$$$$$<matchNumber>$$$$$1$$$$${-Variable.<TargetVar>-}. Multiple tuples concatenate with the same delimiter. The legacy parameter 'ParserRegExp' is unused — write the regexes here.")
+                        .Description("Body-parser regex profile — list of 4-field records joined by the '$$$$$1$$$$$' delimiter. Within each 4-tuple: <name>$$$$$1$$$$$<regex>$$$$$1$$$$$<matchNumber>$$$$$1$$$$${-Variable.<TargetVar>-}. Multiple tuples concatenate with the same delimiter. Write the body regexes here; 'ParserRegExp' only identifies the message.")
                         .Example("code$$$$$1$$$$$(\\d{6})$$$$$1$$$$$0$$$$$1$$$$${-Variable.Code-}"))
                     .Param(ActionMailParametersTypeV4.ContentType, p => p
                         .OfKind(ParameterKind.Enum).Required().Values<MailContentTypeV4>()
