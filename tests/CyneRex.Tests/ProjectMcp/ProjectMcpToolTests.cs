@@ -203,12 +203,12 @@ public class ProjectMcpToolTests(ProjectMcpFixture fx) : IClassFixture<ProjectMc
     public async Task Tables_their_columns_and_rows_are_managed()
     {
         await fx.OkAsync("CreateProject");
-        await fx.OkAsync("AddTables", new { tables = "[{\"name\":\"Products\",\"colSeparator\":\";\",\"isFirstRowContainsHeaders\":true,\"defaultItems\":[[\"Title\",\"Price\"]]}]" });
+        await fx.OkAsync("AddTables", new { tables = "[{\"name\":\"Products\",\"colSeparator\":\",\",\"isFirstRowContainsHeaders\":true,\"defaultItems\":[[\"Title\",\"Price\"]]}]" });
         await fx.OkAsync("AddTableRow", new { name = "Products", values = "[\"Pen\",\"2\"]" });
         var column = await fx.OkAsync("AddTableColumn", new { name = "Products" });
         var columns = await fx.OkAsync("GetTableColumns", new { name = "Products" });
         var rows = await fx.OkAsync("GetTableRows", new { name = "Products" });
-        await fx.OkAsync("UpdateTables", new { tables = "[{\"name\":\"Products\",\"newName\":\"Goods\"}]" });
+        await fx.OkAsync("UpdateTables", new { tables = "[{\"name\":\"Products\",\"newName\":\"Goods\",\"rowSeparator\":\"|\",\"defaultItems\":[[\"Title\",\"Price\"],[\"Ink\",\"3\"]]}]" });
         var tables = (await fx.OkAsync("GetTables")).GetProperty("tables");
         await fx.OkAsync("RemoveTables", new { names = "[\"Goods\"]" });
 
@@ -219,7 +219,7 @@ public class ProjectMcpToolTests(ProjectMcpFixture fx) : IClassFixture<ProjectMc
         Assert.Equal(new[] { "Pen", "2", "" }, Strings(Assert.Single(rows.GetProperty("rows").EnumerateArray())));
         Assert.Equal(1, rows.GetProperty("totalCount").GetInt32());
         var table = Assert.Single(tables.EnumerateArray());
-        Assert.Equal(("Goods", "Title;Price\nPen;2"), (table.GetProperty("name").GetString(), table.GetProperty("defaultItems").GetString()));
+        Assert.Equal(("Goods", "Title,Price|Ink,3"), (table.GetProperty("name").GetString(), table.GetProperty("defaultItems").GetString()));
         Assert.Contains("'Goods' was not found", await fx.FailAsync("GetTableRows", new { name = "Goods" }));
     }
 

@@ -99,7 +99,8 @@ public class TableTools
     {
         return Invoke("UpdateTables", () =>
         {
-            if (!TryParseTableDefinitions(tables, out var defs, out var error))
+            if (!TryParseTableDefinitions(tables, out var defs, out var error,
+                    name => _neuroBotIntegration.GetTables().Result.Tables?.FirstOrDefault(t => t.Name == name)))
                 return McpToolResponse.Fail(error!);
 
             var result = _neuroBotIntegration.UpdateTables(new UpdateTablesInput { Tables = defs! }).Result;
@@ -251,9 +252,10 @@ public class TableTools
     /// On parse error returns <c>false</c> and writes a user-readable message to <paramref name="error"/>.
     ///
     /// Honours the optional 2-D matrix shortcut on <c>defaultItems</c>: the matrix is flattened
-    /// into the string <c>DefaultItems</c>.
+    /// into the string <c>DefaultItems</c> with the element's separators, else those of the table that
+    /// <paramref name="findTable"/> gives for its name.
     /// </summary>
-    private static bool TryParseTableDefinitions(string raw, out List<TableDefinition>? defs, out string? error)
+    private static bool TryParseTableDefinitions(string raw, out List<TableDefinition>? defs, out string? error, Func<string?, TableDefinition?>? findTable = null)
     {
         defs = null;
         error = null;
@@ -280,10 +282,14 @@ public class TableTools
                 {
                     if (diElement.ValueKind == JsonValueKind.Array)
                     {
+                        var table = findTable?.Invoke(TryGetPropertyIgnoreCase(element, "name", out var n) && n.ValueKind == JsonValueKind.String ? n.GetString() : null);
                         var sep = TryGetPropertyIgnoreCase(element, "colSeparator", out var cs) && cs.ValueKind == JsonValueKind.String
                             ? (cs.GetString() ?? ";")
-                            : ";";
-                        matrixFlattened = FlattenMatrix(diElement, sep);
+                            : table?.ColSeparator ?? ";";
+                        var rowSep = TryGetPropertyIgnoreCase(element, "rowSeparator", out var rs) && rs.ValueKind == JsonValueKind.String
+                            ? (rs.GetString() ?? "\n")
+                            : table?.RowSeparator ?? "\n";
+                        matrixFlattened = FlattenMatrix(diElement, sep, rowSep);
                     }
                     else if (diElement.ValueKind == JsonValueKind.String)
                     {
@@ -315,16 +321,15 @@ public class TableTools
 
     /// <summary>
     /// Flattens a 2-D JSON matrix into a string. Columns within a row are joined with
-    /// <paramref name="colSeparator"/>; rows are joined with the newline character
-    /// (<c>"\n"</c>).
+    /// <paramref name="colSeparator"/>; rows are joined with <paramref name="rowSeparator"/>.
     /// </summary>
-    private static string FlattenMatrix(JsonElement matrix, string colSeparator)
+    private static string FlattenMatrix(JsonElement matrix, string colSeparator, string rowSeparator)
     {
         var sb = new StringBuilder();
         var firstRow = true;
         foreach (var row in matrix.EnumerateArray())
         {
-            if (!firstRow) sb.Append('\n');
+            if (!firstRow) sb.Append(rowSeparator);
             firstRow = false;
 
             if (row.ValueKind == JsonValueKind.Array)
