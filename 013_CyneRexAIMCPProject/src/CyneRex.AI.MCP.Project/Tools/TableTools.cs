@@ -99,8 +99,9 @@ public class TableTools
     {
         return Invoke("UpdateTables", () =>
         {
+            var current = new Lazy<IList<TableDefinition>?>(() => _neuroBotIntegration.GetTables().Result.Tables);
             if (!TryParseTableDefinitions(tables, out var defs, out var error,
-                    name => _neuroBotIntegration.GetTables().Result.Tables?.FirstOrDefault(t => t.Name == name)))
+                    name => current.Value?.FirstOrDefault(t => t.Name == name)))
                 return McpToolResponse.Fail(error!);
 
             var result = _neuroBotIntegration.UpdateTables(new UpdateTablesInput { Tables = defs! }).Result;
